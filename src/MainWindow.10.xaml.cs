@@ -1,0 +1,8 @@
+namespace FentaTro
+{
+    using System.Windows;
+
+    public partial class MainWindow : Window
+    {
+    }
+}
