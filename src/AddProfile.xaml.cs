@@ -1,4 +1,3 @@
-using FentaTro.Libs.Global;
 using FentaTro.Resources;
 using System;
 using System.IO;

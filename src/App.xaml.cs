@@ -33,6 +33,10 @@ namespace FentaTro
                 // elsewhere have no window to show in.
                 AllocConsole();
             }
+
+            // The main window builds itself in code, so it is created here rather than from a
+            // StartupUri.
+            new MainWindow().Show();
         }
     }
 

@@ -9,10 +9,8 @@ using System.Windows.Controls.Primitives;
 using System.IO;
 using System.Diagnostics;
 using System.IO.Compression;
-using FentaTro.SteamCMD;
 using FentaTro.bot;
 using FentaTro.Resources;
-using FentaTro.server;
 using FentaTro.Tools;
 using System.Net.Http;
 using Newtonsoft.Json;
@@ -381,9 +379,9 @@ namespace FentaTro
                     EventArgsTextBox.Text = statsFile.GetValueWithSpecialHandling("CustomCommandArgs", "CommandLineArgs");
                     Console.WriteLine("Custom Command Line Args for Selected Server: + " + EventArgsTextBox.Text);
 
-                    // A missing or non-boolean value leaves the box unchecked through the ??
+                    // A missing or non-boolean value leaves the box unchecked: ToBoolean gives
                     // false.
-                    UseCustomCommandArgsCheckBox.IsChecked = statsFile.GetValue("CustomCommandArgs", "isCommandLineActive").ToBoolean() ?? false;
+                    UseCustomCommandArgsCheckBox.IsChecked = statsFile.GetValue("CustomCommandArgs", "isCommandLineActive").ToBoolean();
                 } else {
                     Console.WriteLine("serverProfile.ini could not be found...");
                 }
@@ -404,8 +402,8 @@ namespace FentaTro
                     IniFile statsFile = new IniFile(File.ReadAllText(profilePath));
                     // Nothing in this file writes a BattlEye key, so the box stays unchecked until
                     // another writer adds one.
-                    enableBattleEyeCheckBox.IsChecked = statsFile.GetValue("ClientSettings", "BattlEye").ToBoolean() ?? false;
-                    AutoStartServerCheckBox.IsChecked = statsFile.GetValue("ClientSettings", "AutoStartServer").ToBoolean() ?? false;
+                    enableBattleEyeCheckBox.IsChecked = statsFile.GetValue("ClientSettings", "BattlEye").ToBoolean();
+                    AutoStartServerCheckBox.IsChecked = statsFile.GetValue("ClientSettings", "AutoStartServer").ToBoolean();
                     txtDownloadDirectory.Text = statsFile.GetValue("ProfileSettings", "rootDir");
                     string version = statsFile.GetValue("ProfileSettings", "version");
                     currentVersionTextBox.Text = version;

@@ -1,4 +1,3 @@
-using FentaTro.Extensions;
 using FentaTro.Resources;
 using System;
 using System.Windows;

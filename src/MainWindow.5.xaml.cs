@@ -12,7 +12,6 @@ using FentaTro.libs.windows;
 using FentaTro.Resources;
 using FentaTro.Tools;
 using Microsoft.Win32;
-using Versioning;
 
 namespace FentaTro
 {

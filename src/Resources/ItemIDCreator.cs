@@ -1,4 +1,3 @@
-using FentaTro.Utilities;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -194,11 +194,11 @@ namespace FentaTro.libs.windows
                 var IniText = File.ReadAllText(iniFilePath);
                 iniFile = new IniFile(IniText);
 
-                var rconPort = iniFile.GetValue("ServerSettings", "RCONPort");
+                var rconPortValue = iniFile.GetValue("ServerSettings", "RCONPort");
                 var rconAdminPassword = iniFile.GetValue("ServerSettings", "ServerAdminPassword");
                 RCONEnabled = iniFile.GetValue("ServerSettings", "RCONEnabled").ToBoolean();
 
-                rconPortString = rconPort;
+                rconPortString = rconPortValue;
                 ServerAdminPassword = rconAdminPassword;
             }
             bool rconenabled = RCONEnabled;
@@ -538,11 +538,11 @@ namespace FentaTro.libs.windows
                 var IniText = File.ReadAllText(iniFilePath);
                 iniFile = new IniFile(IniText);
 
-                var rconPort = iniFile.GetValue("ServerSettings", "RCONPort");
+                var rconPortValue = iniFile.GetValue("ServerSettings", "RCONPort");
                 var ServerAdminPassword = iniFile.GetValue("ServerSettings", "ServerAdminPassword");
                 RCONEnabled = iniFile.GetValue("ServerSettings", "RCONEnabled").ToBoolean();
 
-                rconPortString = rconPort;
+                rconPortString = rconPortValue;
                 rconAdminPassword = ServerAdminPassword;
             }
 
