@@ -65,6 +65,7 @@ namespace FentaTro.bot
 
                 Commands.RegisterCommands<RconCommands>();
                 Commands.RegisterCommands<helpCommands>();
+                Commands.RegisterCommands<TestCommands>();
 
                 Console.WriteLine("Connecting to Discord...");
                 await Client.ConnectAsync();
