@@ -140,6 +140,8 @@ namespace FentaTro
                         }
                         else
                         {//No Battle Eye
+                            // GameUserSettings.ini, as in the BattlEye branch; this local hides the iniFile field.
+                            IniFile iniFile = new IniFile(File.ReadAllText(GameUserSettingsFilePath));
                             var MapName = iniFile.GetValue("ServerSettings", "MapName");
                             var SessionName = iniFile.GetValueWithSpecialHandling("SessionSettings", "SessionName");
                             var ServerPassword = iniFile.GetValue("ServerSettings", "ServerPassword");

@@ -212,8 +212,6 @@ namespace FentaTro
         private void SearchButtonClick(object sender, RoutedEventArgs e)
         {
             string searchTerm = searchTermTextBox.Text.Trim();
-            // Both search buttons use SearchAndHighlight, so the Game.ini search shares
-            // currentOccurrenceIndex with the GameUserSettings.ini search.
             SearchAndHighlight(textBox2, searchTerm);
         }
 
@@ -302,9 +300,7 @@ namespace FentaTro
         private void SearchButtonGameClick(object sender, RoutedEventArgs e)
         {
             string searchTerm = searchGameTermTextBox.Text.Trim();
-            // This calls SearchAndHighlight, not SearchAndHighlightGame, so
-            // GamecurrentOccurrenceIndex is not advanced from this button.
-            SearchAndHighlight(textBox1, searchTerm);
+            SearchAndHighlightGame(textBox1, searchTerm);
         }
 
         private void SearchAndHighlightGame(TextBox textBox, string searchTerm)
@@ -405,8 +401,8 @@ namespace FentaTro
             {
                 Console.WriteLine("serverProfile.ini could not be found...");
             }
-            IniFile serverProfileIni = new IniFile(serverProfileIniPath);
             string serverProfiles = File.ReadAllText(serverProfileIniPath);
+            IniFile serverProfileIni = new IniFile(serverProfiles);
             // The arguments are encoded before storing so special characters survive the ini
             // format.
             serverProfileIni.SetValue("CustomCommandArgs", "CommandLineArgs", serverProfileIni.EncodeSpecialCharacters(EventArgsTextBox.Text));
@@ -421,8 +417,8 @@ namespace FentaTro
             // profile.ini lives next to the executable and must already exist; File.ReadAllText
             // throws if it does not.
             string profilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "profile.ini");
-            // This IniFile is built from the file text, while SaveServerProfileSettings passes a
-            // path; both are then written out with ToString.
+            // Like SaveServerProfileSettings, this IniFile is built from the file text and written
+            // out with ToString.
             IniFile profile = new IniFile(File.ReadAllText(profilePath));
 
             profile.SetValue("ProfileSettings", "rootDir", txtDownloadDirectory.Text);

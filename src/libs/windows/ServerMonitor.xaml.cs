@@ -312,6 +312,7 @@ namespace FentaTro.libs.windows
                 string serverfilePath = Path.Combine(userRootDirectory, "profiles", profile, "ShooterGame", "Binaries", "Win64", "ArkAscendedServer.exe");
                 string iniFilePath = Path.Combine(userRootDirectory, "profiles", profile, "ShooterGame", "Saved", "Config", "WindowsServer", "GameUserSettings.ini");
                 string profileFilePath = Path.Combine(userRootDirectory, "profile.ini");
+                string serverProfilePath = Path.Combine(userRootDirectory, "profiles", profile, "ShooterGame", "serverProfile.ini");
 
                 if (File.Exists(profileFilePath))
                 {
@@ -321,9 +322,14 @@ namespace FentaTro.libs.windows
                     // keys from profile.ini's contents instead.
                     iniFile = new IniFile(IniText);
 
-                    customArgs = iniFile.GetValue("LaunchArgs", "EnableCustomArgs").ToBoolean();
-                    battleye = iniFile.GetValue("ClientSettings", "BattleEye").ToBoolean();
-                    customCommandArgs = iniFile.GetValueWithSpecialHandling("LaunchArgs", "CustomCommandArgs");
+                    battleye = iniFile.GetValue("ClientSettings", "BattlEye").ToBoolean();
+                }
+
+                if (File.Exists(serverProfilePath))
+                {
+                    var serverProfile = new IniFile(File.ReadAllText(serverProfilePath));
+                    customArgs = serverProfile.GetValue("CustomCommandArgs", "isCommandLineActive").ToBoolean();
+                    customCommandArgs = serverProfile.GetValueWithSpecialHandling("CustomCommandArgs", "CommandLineArgs");
                 }
 
                 if (File.Exists(iniFilePath))
