@@ -43,7 +43,7 @@ namespace FentaTro
         internal TextBox autosavetimeTextBox;
         internal TextBox banListUrLTextBox;
         /// <summary>
-        /// Created empty. Its options must be added before a saved value can be selected in it.
+        /// Filled with the platform values that -ServerPlatform takes, so a saved value can be selected.
         /// </summary>
         internal ComboBox CrossPlayOptionComboBox;
         internal TextBox maxplayerTextBox;
@@ -443,6 +443,10 @@ namespace FentaTro
             autosavetimeTextBox = AddTextBox(server, "Autosave Interval");
             banListUrLTextBox = AddTextBox(server, "Ban List URL");
             CrossPlayOptionComboBox = AddComboBox(server, "Cross Play");
+            foreach (var platform in new[] { "ALL", "PC", "XSX", "PS5", "WINGDK" })
+            {
+                CrossPlayOptionComboBox.Items.Add(new ComboBoxItem { Content = platform });
+            }
             maxplayerTextBox = AddTextBox(server, "Max Players");
             playerIdleKickTextBox = AddTextBox(server, "Idle Kick Period");
             UseCustomCommandArgsCheckBox = AddCheckBox(server, "Use Custom Command Arguments");

@@ -213,13 +213,14 @@ public partial class MainWindow : Window
         }
     }
     /// <summary>
-    /// The profile list and the server count label are rebuilt from whatever the text box holds
-    /// when it loses focus, including an empty string.
+    /// The profile list and the server count label are rebuilt from profile.ini beside the
+    /// program when the text box loses focus.
     /// </summary>
     private void ProfileNameTextBox_LostFocus(object sender, RoutedEventArgs e)
     {
-        ParseProfiles(profileNameTextBox.Text);
-        UpdateServerCountLabel(profileNameTextBox.Text);
+        string profileIni = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "profile.ini"));
+        ParseProfiles(profileIni);
+        UpdateServerCountLabel(profileIni);
 
     }
 }

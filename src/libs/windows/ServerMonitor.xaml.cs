@@ -338,11 +338,11 @@ namespace FentaTro.libs.windows
                     iniFile = new IniFile(IniText);
 
                     var mapName = iniFile.GetValue("ServerSettings", "MapName");
-                    var sessionName = iniFile.GetValue("SessionSettings", "SessionName");
+                    var sessionName = iniFile.GetValueWithSpecialHandling("SessionSettings", "SessionName");
                     var serverPassword = iniFile.GetValue("ServerSettings", "ServerPassword");
                     var port = iniFile.GetValue("SessionSettings", "Port");
                     var queryPort = iniFile.GetValue("SessionSettings", "QueryPort");
-                    var maxPlayers = iniFile.GetValue("/Script/Engine.GameSession", "MaxPlayers");
+                    var maxPlayers = iniFile.GetValue("ServerSettings", "MaxPlayers");
                     var serverPlatform = iniFile.GetValue("ServerSettings", "ServerPlatform");
                     var activeMods = iniFile.GetValue("ServerSettings", "ActiveMods");
                 }
@@ -371,7 +371,7 @@ namespace FentaTro.libs.windows
                         // -WinLiveMaxPlayers=70 -game -server -log -ServerPlatform=X -Mods=Y".
                         // Values are concatenated unquoted, so spaces in a value split the
                         // arguments.
-                        var processArguments = iniFile.GetValue("ServerSettings", "MapName") + "?listen" + "?SessionName=" + iniFile.GetValue("SessionSettings", "SessionName") + "?ServerPassword=" + iniFile.GetValue("ServerSettings", "ServerPassword") + "?Port=" + iniFile.GetValue("SessionSettings", "Port") + "?QueryPort=" + iniFile.GetValue("SessionSettings", "QueryPort") + " -WinLiveMaxPlayers=" + iniFile.GetValue("/Script/Engine.GameSession", "MaxPlayers") + " -game -server -log" + " -ServerPlatform=" + iniFile.GetValue("ServerSettings", "ServerPlatform") + " -Mods=" + iniFile.GetValue("ServerSettings", "ActiveMods");
+                        var processArguments = iniFile.GetValue("ServerSettings", "MapName") + "?listen" + "?SessionName=" + iniFile.GetValueWithSpecialHandling("SessionSettings", "SessionName") + "?ServerPassword=" + iniFile.GetValue("ServerSettings", "ServerPassword") + "?Port=" + iniFile.GetValue("SessionSettings", "Port") + "?QueryPort=" + iniFile.GetValue("SessionSettings", "QueryPort") + " -WinLiveMaxPlayers=" + iniFile.GetValue("ServerSettings", "MaxPlayers") + " -game -server -log" + " -ServerPlatform=" + iniFile.GetValue("ServerSettings", "ServerPlatform") + " -Mods=" + iniFile.GetValue("ServerSettings", "ActiveMods");
                         var processStartInfo = new ProcessStartInfo
                         {
                             FileName = serverfilePath,
@@ -382,7 +382,7 @@ namespace FentaTro.libs.windows
                     }
                     else
                     {
-                        var processArguments = iniFile.GetValue("ServerSettings", "MapName") + "?listen" + "?SessionName=" + iniFile.GetValue("SessionSettings", "SessionName") + "?ServerPassword=" + iniFile.GetValue("ServerSettings", "ServerPassword") + "?Port=" + iniFile.GetValue("SessionSettings", "Port") + "?QueryPort=" + iniFile.GetValue("SessionSettings", "QueryPort") + " -WinLiveMaxPlayers=" + iniFile.GetValue("/Script/Engine.GameSession", "MaxPlayers") + " -NoBattlEye" + " -game -server -log" + " -ServerPlatform=" + iniFile.GetValue("ServerSettings", "ServerPlatform") + " -Mods=" + iniFile.GetValue("ServerSettings", "ActiveMods");
+                        var processArguments = iniFile.GetValue("ServerSettings", "MapName") + "?listen" + "?SessionName=" + iniFile.GetValueWithSpecialHandling("SessionSettings", "SessionName") + "?ServerPassword=" + iniFile.GetValue("ServerSettings", "ServerPassword") + "?Port=" + iniFile.GetValue("SessionSettings", "Port") + "?QueryPort=" + iniFile.GetValue("SessionSettings", "QueryPort") + " -WinLiveMaxPlayers=" + iniFile.GetValue("ServerSettings", "MaxPlayers") + " -NoBattlEye" + " -game -server -log" + " -ServerPlatform=" + iniFile.GetValue("ServerSettings", "ServerPlatform") + " -Mods=" + iniFile.GetValue("ServerSettings", "ActiveMods");
                         var processStartInfo = new ProcessStartInfo
                         {
                             FileName = serverfilePath,
