@@ -43,7 +43,8 @@ namespace FentaTro
         internal TextBox autosavetimeTextBox;
         internal TextBox banListUrLTextBox;
         /// <summary>
-        /// Filled with the platform values that -ServerPlatform takes, so a saved value can be selected.
+        /// Filled with the platform values that -ServerPlatform takes, so a saved value can be
+        /// selected.
         /// </summary>
         internal ComboBox CrossPlayOptionComboBox;
         internal TextBox maxplayerTextBox;
