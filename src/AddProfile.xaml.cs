@@ -70,8 +70,10 @@ namespace FentaTro
             // give three digits.
             string key = $"server{nextServerNumber:D2}";
 
-            // If reading profile.ini failed, iniFile is still null here and this call throws, so
+            // If reading profile.ini failed, the error was shown and iniFile is still null, so
             // nothing is saved.
+            if (iniFile == null)
+                return;
             iniFile.SetValue("Profiles", key, Profile01);
             // The whole file is rewritten from iniFile, so the read in GetNextServerNumber must
             // come first or other entries would be lost.

@@ -109,8 +109,8 @@ namespace FentaTro
         {
             var filePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "profile.ini");
             // Save reads the existing file first and only overwrites the keys set below, so keys
-            // this window does not show survive; it expects the file to exist already.
-            var iniFile = new IniFile(File.ReadAllText(filePath ));
+            // this window does not show survive; without the file it starts from an empty one.
+            var iniFile = new IniFile(File.Exists(filePath) ? File.ReadAllText(filePath) : "");
             
             // A three-state checkbox counts as checked only when true; null and false both store
             // "false". Lowercasing gives "true"/"false", which ToBoolean reads back.

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -294,9 +295,6 @@ namespace FentaTro
             using (Process process = new Process { StartInfo = startInfo })
             {
                 process.Start();
-                // The process is waited on until it exits, and only then is its output read line
-                // by line.
-                process.WaitForExit();
 
                 StringBuilder outputBuilder = new StringBuilder();
                 using (StreamReader reader = process.StandardOutput)
@@ -313,6 +311,9 @@ namespace FentaTro
                         }
                     }
                 }
+                // The output is read to its end first, so a long reply cannot fill the pipe while
+                // the process is waited on.
+                process.WaitForExit();
 
                 // Each kept line ends with a newline, so the result is empty when nothing passes
                 // the filter.
@@ -322,10 +323,10 @@ namespace FentaTro
 
         private static string QuoteArgument(string value)
         {
-            // Null becomes empty. Backslashes are doubled before quotes are escaped, so the
-            // backslashes added for quotes are not doubled again. For example, a\"b becomes
-            // a\\\"b.
-            return (value ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"");
+            // Null becomes empty. Only backslashes before a quote or at the end are doubled, and
+            // quotes are escaped. For example, a\"b becomes a\\\"b and a\b stays a\b.
+            string escaped = Regex.Replace(value ?? string.Empty, @"(\\*)""", @"$1$1\""");
+            return Regex.Replace(escaped, @"(\\+)$", "$1$1");
         }
 
 
@@ -338,16 +339,23 @@ namespace FentaTro
         {
             // The notice is shown on every click, including clicks that do not start a shutdown.
             MessageBox.Show("Shut down process will take 15 mins");
-            // Each click flips the flag, so successive clicks alternate between the two states.
-            isCancellationRequested = !isCancellationRequested; //Gets Bool values from true to false with expression of exclamation mark
+            // While a shutdown runs, each click flips the flag, which the running task reads as a
+            // cancel. A click while none runs starts one.
+            isCancellationRequested = isShutdownRunning && !isCancellationRequested;
 
-            // The shutdown task runs only on clicks that leave the flag false. A click that sets
-            // it true starts nothing here.
-            if (!isCancellationRequested)
+            if (!isShutdownRunning)
             {
                 // Because this handler is async void, an exception from the shutdown task cannot
                 // be caught by whoever raised the click event.
-                await ShutdownServerTask();
+                isShutdownRunning = true;
+                try
+                {
+                    await ShutdownServerTask();
+                }
+                finally
+                {
+                    isShutdownRunning = false;
+                }
             }
         }
     }

@@ -29,13 +29,12 @@ namespace FentaTro
             // Clear existing entries before adding new ones
             ArkServers.Clear();
 
-            // Only lines that begin with "server", ignoring case, count as entries, and the name
-            // is whatever follows the first '='. A matching line with no '=' makes index 1 throw,
-            // and an '=' inside the name cuts it short. For example, "server02=Ragnarok" adds
-            // "Ragnarok".
+            // Only lines that begin with "server", ignoring case, and hold an '=' count as
+            // entries, and the name is whatever follows the first '='. An '=' inside the name cuts
+            // it short. For example, "server02=Ragnarok" adds "Ragnarok".
             var serverLines = profileIni.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)
                                        .Select(line => line.Trim())
-                                       .Where(line => line.StartsWith("server", StringComparison.OrdinalIgnoreCase))
+                                       .Where(line => line.StartsWith("server", StringComparison.OrdinalIgnoreCase) && line.Contains("="))
                                        .Select(line => line.Split('=')[1]);
 
             // The query is lazy, so the splitting runs here. Whatever was added before an
@@ -238,7 +237,15 @@ namespace FentaTro
         // startDiscordBot
         private async void startDiscordBotAsyncClick(object sender, RoutedEventArgs e)
         {
-            await DiscordBotInstance.StartAsync();
+            try
+            {
+                await DiscordBotInstance.StartAsync();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("The Discord bot could not start: " + ex.Message);
+                return;
+            }
             // Toggling rather than setting false means a second start while it is already disabled
             // would enable it again. In practice the button is disabled after the first start.
             StartDiscordButton.IsEnabled = !StartDiscordButton.IsEnabled;

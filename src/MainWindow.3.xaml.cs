@@ -266,8 +266,8 @@ namespace FentaTro
             }
             catch (Exception ex)
             {
-                // Only the exception message is logged. There is no stack trace and no dialog, so
-                // a failed load shows up on screen only as partly filled or unchanged fields.
+                // Only the exception message is shown and logged, with no stack trace.
+                MessageBox.Show("Error Loading Game.ini " + ex.Message);
                 Console.WriteLine("Error Loading Game.ini " + ex.Message);
             }
         }

@@ -368,6 +368,10 @@ namespace FentaTro
                 {
                     // Ignore the error silently
                 }
+                else
+                {
+                    MessageBox.Show("Error loading GameUserSettings.ini: " + ex.Message);
+                }
             }
         }
     }

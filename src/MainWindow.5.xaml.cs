@@ -193,6 +193,10 @@ namespace FentaTro
 
 
                     }
+                    else
+                    {
+                        MessageBox.Show("Error: serverProfile.ini File does not exist");
+                    }
 
                 }
                 else
@@ -241,6 +245,8 @@ namespace FentaTro
                 {
                     MessageBox.Show("Error: GameUserSettings.ini File does not exist");
                     Console.WriteLine("Error: GameUserSettings.ini File does not exist");
+                    if (UseCustomCommandArgsCheckBox.IsChecked != true)
+                        return;
                 }
 
                 //Check if the file exists
@@ -435,6 +441,7 @@ namespace FentaTro
 
                     // Clean up the process object
                     serverProcess.Dispose();
+                    serverProcess = null;
                 }
                 else
                 {

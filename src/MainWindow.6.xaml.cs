@@ -389,10 +389,8 @@ namespace FentaTro
 
         private void SaveServerProfileSettings()
         {
-            string currentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            string currentDirectory = txtDownloadDirectory.Text;
             string profileName = profileNameTextBox.Text;
-            // This path is built from the application folder, not from the root directory in
-            // txtDownloadDirectory, unlike the ini paths above.
             string serverProfileIniPath = System.IO.Path.Combine(currentDirectory, $"profiles", profileName, "ShooterGame", "serverProfile.ini");
 
             // A missing file is only logged; the read below then throws FileNotFoundException,

@@ -110,40 +110,38 @@ namespace FentaTro
             ini.SetValue("ServerSettings", "PreventOfflinePvPInterval", PreventOfflinePvPIntervalTextBox.Text);
 
 
-            // A multiplier is written only when its text parses as a float and differs from 1.
-            // When the text is 1, is blank or does not parse, nothing is set, so any value already
-            // in the file stays as it was and is not reset. For example, if the file holds
-            // XPMultiplier=2 and the box shows 1, the file keeps 2. The same rule applies to every
-            // guarded multiplier below.
-            if (float.TryParse(XPMultiplierTextBox.Text, out float xpMultiplier) && xpMultiplier != 1)
+            // A multiplier is written only when its text parses as a float. When the text is blank
+            // or does not parse, nothing is set, so any value already in the file stays as it was.
+            // The same rule applies to every guarded multiplier below.
+            if (float.TryParse(XPMultiplierTextBox.Text, out float xpMultiplier))
             {
                 ini.SetValue("ServerSettings", "XPMultiplier", XPMultiplierTextBox.Text);
             }
-            if (float.TryParse(PlayerDamageMultiplierTextBox.Text, out float playerDamageMultiplier) && playerDamageMultiplier != 1)
+            if (float.TryParse(PlayerDamageMultiplierTextBox.Text, out float playerDamageMultiplier))
             {
                 ini.SetValue("ServerSettings", "PlayerDamageMultiplier", PlayerDamageMultiplierTextBox.Text);
             }
-            if (float.TryParse(PlayerResistanceMultiplierTextBox.Text, out float playerResistanceMultiplier) && playerResistanceMultiplier != 1)
+            if (float.TryParse(PlayerResistanceMultiplierTextBox.Text, out float playerResistanceMultiplier))
             {
                 ini.SetValue("ServerSettings", "PlayerResistanceMultiplier", PlayerResistanceMultiplierTextBox.Text);
             }
-            if (float.TryParse(PlayerCharacterWaterDrainMultiplierTextBox.Text, out float playerCharacterWaterDrainMultiplier) && playerCharacterWaterDrainMultiplier != 1)
+            if (float.TryParse(PlayerCharacterWaterDrainMultiplierTextBox.Text, out float playerCharacterWaterDrainMultiplier))
             {
                 ini.SetValue("ServerSettings", "PlayerCharacterWaterDrainMultiplier", PlayerCharacterWaterDrainMultiplierTextBox.Text);
             }
-            if (float.TryParse(PlayerCharacterFoodDrainMultiplierTextBox.Text, out float playerCharacterFoodDrainMultiplier) && playerCharacterFoodDrainMultiplier != 1)
+            if (float.TryParse(PlayerCharacterFoodDrainMultiplierTextBox.Text, out float playerCharacterFoodDrainMultiplier))
             {
                 ini.SetValue("ServerSettings", "PlayerCharacterFoodDrainMultiplier", PlayerCharacterFoodDrainMultiplierTextBox.Text);
             }
-            if (float.TryParse(PlayerCharacterStaminaDrainMultiplierTextBox.Text, out float playerCharacterStaminaDrainMultiplier) && playerCharacterStaminaDrainMultiplier != 1)
+            if (float.TryParse(PlayerCharacterStaminaDrainMultiplierTextBox.Text, out float playerCharacterStaminaDrainMultiplier))
             {
                 ini.SetValue("ServerSettings", "PlayerCharacterStaminaDrainMultiplier", PlayerCharacterStaminaDrainMultiplierTextBox.Text);
             }
-            if (float.TryParse(PlayerCharacterHealthRecoveryMultiplierTextBox.Text, out float playerCharacterHealthRecoveryMultiplier) && playerCharacterHealthRecoveryMultiplier != 1)
+            if (float.TryParse(PlayerCharacterHealthRecoveryMultiplierTextBox.Text, out float playerCharacterHealthRecoveryMultiplier))
             {
                 ini.SetValue("ServerSettings", "PlayerCharacterHealthRecoveryMultiplier", PlayerCharacterHealthRecoveryMultiplierTextBox.Text);
             }
-            if (float.TryParse(NightTimeSpeedScaleTextBox.Text, out float nightTimeSpeedScale) && nightTimeSpeedScale != 1)
+            if (float.TryParse(NightTimeSpeedScaleTextBox.Text, out float nightTimeSpeedScale))
             {
                 ini.SetValue("ServerSettings", "NightTimeSpeedScale", NightTimeSpeedScaleTextBox.Text);
             }
@@ -152,7 +150,7 @@ namespace FentaTro
             ini.SetValue("ServerSettings", "OxygenSwimSpeedStatMultiplier", OxygenSwimSpeedStatMultiplierTextBox.Text);
             ini.SetValue("ServerSettings", "CustomRecipeEffectivenessMultiplier", CustomRecipeEffectivenessMultiplierTextBox.Text);
 
-            if (float.TryParse(StructureResistanceMultiplierTextBox.Text, out float structureResistanceMultiplier) && structureResistanceMultiplier != 1)
+            if (float.TryParse(StructureResistanceMultiplierTextBox.Text, out float structureResistanceMultiplier))
             {
                 ini.SetValue("ServerSettings", "StructureResistanceMultiplier", StructureResistanceMultiplierTextBox.Text);
             }
@@ -162,14 +160,12 @@ namespace FentaTro
             ini.SetValue("ServerSettings", "PerPlatformMaxStructuresMultiplier", PerPlatformMaxStructuresMultiplierTextBox.Text);
             ini.SetValue("ServerSettings", "MaxPlatformSaddleStructureLimit", MaxPlatformSaddleStructureLimitTextBox.Text);
 
-            if (float.TryParse(PvEStructureDecayPeriodMultiplierTextBox.Text, out float pveStructureDecayPeriodMultiplier) && pveStructureDecayPeriodMultiplier != 1)
+            if (float.TryParse(PvEStructureDecayPeriodMultiplierTextBox.Text, out float pveStructureDecayPeriodMultiplier))
             {
                 ini.SetValue("ServerSettings", "PvEStructureDecayPeriodMultiplier", PvEStructureDecayPeriodMultiplierTextBox.Text);
             }
 
-            // This guard compares against 0, not 1, so a value of 1 is written here. A value of 0,
-            // a blank box or text that does not parse leaves the existing key untouched.
-            if (float.TryParse(AutoDestroyOldStructuresMultiplierTextBox.Text, out float autoDestroyOldStructuresMultiplier) && autoDestroyOldStructuresMultiplier != 0)
+            if (float.TryParse(AutoDestroyOldStructuresMultiplierTextBox.Text, out float autoDestroyOldStructuresMultiplier))
             {
                 ini.SetValue("ServerSettings", "AutoDestroyOldStructuresMultiplier", AutoDestroyOldStructuresMultiplierTextBox.Text);
             }
@@ -178,32 +174,31 @@ namespace FentaTro
             ini.SetValue("ServerSettings", "StructurePickupHoldDuration", StructurePickupHoldDurationTextBox.Text);
             ini.SetValue("ServerSettings", "DinoSpawnWeightMultipliers", DinoSpawnWeightMultipliersTextBox.Text);
 
-            if (float.TryParse(HarvestAmountMultiplierTextBox.Text, out float harvestAmountMultiplier) && harvestAmountMultiplier != 1)
+            if (float.TryParse(HarvestAmountMultiplierTextBox.Text, out float harvestAmountMultiplier))
             {
                 ini.SetValue("ServerSettings", "HarvestAmountMultiplier", HarvestAmountMultiplierTextBox.Text);
             }
 
-            if (float.TryParse(ResourcesRespawnPeriodMultiplierTextBox.Text, out float resourcesRespawnPeriodMultiplier) && resourcesRespawnPeriodMultiplier != 1)
+            if (float.TryParse(ResourcesRespawnPeriodMultiplierTextBox.Text, out float resourcesRespawnPeriodMultiplier))
             {
                 ini.SetValue("ServerSettings", "ResourcesRespawnPeriodMultiplier", ResourcesRespawnPeriodMultiplierTextBox.Text);
             }
-            // This radius follows the same skip-when-1 rule as the multipliers, so a radius of
-            // exactly 1 is never written.
-            if (float.TryParse(ResourceNoReplenishRadiusPlayersTextBox.Text, out float ResourceNoReplenishRadiusPlayers) && ResourceNoReplenishRadiusPlayers != 1)
+            // This radius follows the same rule as the multipliers.
+            if (float.TryParse(ResourceNoReplenishRadiusPlayersTextBox.Text, out float ResourceNoReplenishRadiusPlayers))
             {
                 ini.SetValue("ServerSettings", "ResourceNoReplenishRadiusPlayers", ResourceNoReplenishRadiusPlayersTextBox.Text);
             }
 
-            if (float.TryParse(HarvestHealthMultiplierTextBox.Text, out float harvestHealthMultiplier) && harvestHealthMultiplier != 1)
+            if (float.TryParse(HarvestHealthMultiplierTextBox.Text, out float harvestHealthMultiplier))
             {
                 ini.SetValue("ServerSettings", "HarvestHealthMultiplier", HarvestHealthMultiplierTextBox.Text);
             }
 
-            if (float.TryParse(DayCycleSpeedScaleTextBox.Text, out float dayCycleSpeedScale) && dayCycleSpeedScale != 1)
+            if (float.TryParse(DayCycleSpeedScaleTextBox.Text, out float dayCycleSpeedScale))
             {
                 ini.SetValue("ServerSettings", "DayCycleSpeedScale", DayCycleSpeedScaleTextBox.Text);
             }
-            if (float.TryParse(DayTimeSpeedScaleTextBox.Text, out float dayTimeSpeedScale) && dayTimeSpeedScale != 1)
+            if (float.TryParse(DayTimeSpeedScaleTextBox.Text, out float dayTimeSpeedScale))
             {
                 ini.SetValue("ServerSettings", "DayTimeSpeedScale", DayTimeSpeedScaleTextBox.Text);
             }
@@ -212,19 +207,19 @@ namespace FentaTro
             ini.SetValue("ServerSettings", "MaxPersonalTamedDinos", MaxPersonalTamedDinosTextBox.Text);
             ini.SetValue("ServerSettings", "MaxTributeDinos", MaxTributeDinosTextBox.Text);
 
-            if (float.TryParse(DinoDamageMultiplierTextBox.Text, out float dinoDamageMultiplier) && dinoDamageMultiplier != 1)
+            if (float.TryParse(DinoDamageMultiplierTextBox.Text, out float dinoDamageMultiplier))
             {
                 ini.SetValue("ServerSettings", "DinoDamageMultiplier", DinoDamageMultiplierTextBox.Text);
             }
-            if (float.TryParse(TamedDinoDamageMultiplierTextBox.Text, out float tamedDinoDamageMultiplier) && tamedDinoDamageMultiplier != 1)
+            if (float.TryParse(TamedDinoDamageMultiplierTextBox.Text, out float tamedDinoDamageMultiplier))
             {
                 ini.SetValue("ServerSettings", "TamedDinoDamageMultiplier", TamedDinoDamageMultiplierTextBox.Text);
             }
-            if (float.TryParse(DinoResistanceMultiplierTextBox.Text, out float dinoResistanceMultiplier) && dinoResistanceMultiplier != 1)
+            if (float.TryParse(DinoResistanceMultiplierTextBox.Text, out float dinoResistanceMultiplier))
             {
                 ini.SetValue("ServerSettings", "DinoResistanceMultiplier", DinoResistanceMultiplierTextBox.Text);
             }
-            if (float.TryParse(TamedDinoResistanceMultiplierTextBox.Text, out float tamedDinoResistanceMultiplier) && tamedDinoResistanceMultiplier != 1)
+            if (float.TryParse(TamedDinoResistanceMultiplierTextBox.Text, out float tamedDinoResistanceMultiplier))
             {
                 ini.SetValue("ServerSettings", "TamedDinoResistanceMultiplier", TamedDinoResistanceMultiplierTextBox.Text);
             }
@@ -232,15 +227,15 @@ namespace FentaTro
             ini.SetValue("ServerSettings", "TamedDinoTorporDrainMultiplier", TamedDinoTorporDrainMultiplierTextBox.Text);
             ini.SetValue("ServerSettings", "PersonalTamedDinosSaddleStructureCost", PersonalTamedDinosSaddleStructureCostTextBox.Text);
 
-            if (float.TryParse(DinoCharacterFoodDrainMultiplierTextBox.Text, out float dinoCharacterFoodDrainMultiplier) && dinoCharacterFoodDrainMultiplier != 1)
+            if (float.TryParse(DinoCharacterFoodDrainMultiplierTextBox.Text, out float dinoCharacterFoodDrainMultiplier))
             {
                 ini.SetValue("ServerSettings", "DinoCharacterFoodDrainMultiplier", DinoCharacterFoodDrainMultiplierTextBox.Text);
             }
-            if (float.TryParse(DinoCharacterStaminaDrainMultiplierTextBox.Text, out float dinoCharacterStaminaDrainMultiplier) && dinoCharacterStaminaDrainMultiplier != 1)
+            if (float.TryParse(DinoCharacterStaminaDrainMultiplierTextBox.Text, out float dinoCharacterStaminaDrainMultiplier))
             {
                 ini.SetValue("ServerSettings", "DinoCharacterStaminaDrainMultiplier", DinoCharacterStaminaDrainMultiplierTextBox.Text);
             }
-            if (float.TryParse(DinoCharacterHealthRecoveryMultiplierTextBox.Text, out float dinoCharacterHealthRecoveryMultiplier) && dinoCharacterHealthRecoveryMultiplier != 1)
+            if (float.TryParse(DinoCharacterHealthRecoveryMultiplierTextBox.Text, out float dinoCharacterHealthRecoveryMultiplier))
             {
                 ini.SetValue("ServerSettings", "DinoCharacterHealthRecoveryMultiplier", DinoCharacterHealthRecoveryMultiplierTextBox.Text);
             }
@@ -253,7 +248,7 @@ namespace FentaTro
             ini.SetValue("ServerSettings", "DifficultyOffset", DifficultyOffsetTextBox.Text);
             ini.SetValue("ServerSettings", "PvEDinoDecayPeriodMultiplier", PvEDinoDecayPeriodMultiplierTextBox.Text);
 
-            if (float.TryParse(TamingSpeedMultiplierTextBox.Text, out float tamingSpeedMultiplier) && tamingSpeedMultiplier != 1)
+            if (float.TryParse(TamingSpeedMultiplierTextBox.Text, out float tamingSpeedMultiplier))
             {
                 ini.SetValue("ServerSettings", "TamingSpeedMultiplier", TamingSpeedMultiplierTextBox.Text);
             }

@@ -277,8 +277,9 @@ namespace FentaTro
                 // Each output line replaces the box's text rather than appending, so only the last
                 // line received stays visible; Dispatcher.Invoke is needed because these events
                 // arrive on background threads.
-                process.OutputDataReceived += (sender, args) => System.Windows.Application.Current.Dispatcher.Invoke(() => outputTextBox.Text = args.Data + "\n");
-                process.ErrorDataReceived += (sender, args) => System.Windows.Application.Current.Dispatcher.Invoke(() => outputTextBox.Text = "Error: " + args.Data + "\n");
+                // The null line that marks the end of each stream is skipped.
+                process.OutputDataReceived += (sender, args) => { if (args.Data != null) System.Windows.Application.Current.Dispatcher.Invoke(() => outputTextBox.Text = args.Data + "\n"); };
+                process.ErrorDataReceived += (sender, args) => { if (args.Data != null) System.Windows.Application.Current.Dispatcher.Invoke(() => outputTextBox.Text = "Error: " + args.Data + "\n"); };
 
                 // Output reading must start after Start and before WaitForExit, or the redirected
                 // streams are never read.
@@ -288,6 +289,7 @@ namespace FentaTro
 
                 // Wait for the process to exit
                 process.WaitForExit();
+                process.Dispose();
             }
             catch (Exception ex)
             {

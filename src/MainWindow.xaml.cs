@@ -46,6 +46,7 @@ public partial class MainWindow : Window
     private string latestVersionWeb; // Declare latestVersionWeb variable
     private readonly DiscordBot DiscordBotInstance;
     private bool isCancellationRequested = false;
+    private bool isShutdownRunning = false;
     private JsonFile jsonFile;
 
     /// <summary>

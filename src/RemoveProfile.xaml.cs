@@ -74,10 +74,11 @@ namespace FentaTro
         private void ProfileNameTextBox_LostFocus(object sender, RoutedEventArgs e)
         {
             // Trigger profile parsing when focus is lost
-            ParseProfiles(profileNameTextBox.Text);
+            string profileIni = File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "profile.ini"));
+            ParseProfiles(profileIni);
 
             // Update the server count label
-            UpdateServerCountLabel(profileNameTextBox.Text);
+            UpdateServerCountLabel(profileIni);
         }
 
 
@@ -105,6 +106,11 @@ namespace FentaTro
             // Null when no entry under Profiles holds this name; if several entries share the
             // name, only the first is removed.
             string serverKey = GetServerKey(serverName);
+            if (serverKey == null)
+            {
+                MessageBox.Show("Server " + serverName + " was not found in the profiles.");
+                return;
+            }
 
             // Get Paths
             string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
@@ -120,9 +126,7 @@ namespace FentaTro
 
             // Reloads Profiles
             RetrieveProfileInformation();
-            // Reads "profile.ini" relative to the current directory, not the base directory used
-            // above.
-            ParseProfiles(File.ReadAllText("profile.ini"));
+            ParseProfiles(File.ReadAllText(finalProfilePath));
 
 
             // Deletes Files and Folder
@@ -186,12 +190,11 @@ namespace FentaTro
         private void ParseProfiles(string profileIni)
         {
             ArkServers.Clear();
-            // A trimmed line counts as a profile when it starts with "server" in any case; the
-            // text after the first '=' up to the next '=' is the name. A matching line with no '='
-            // throws IndexOutOfRangeException.
+            // A trimmed line counts as a profile when it starts with "server" in any case and holds
+            // an '='; the text after the first '=' up to the next '=' is the name.
             foreach (var serverName in profileIni.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)
                                                 .Select(line => line.Trim())
-                                                .Where(line => line.StartsWith("server", StringComparison.OrdinalIgnoreCase))
+                                                .Where(line => line.StartsWith("server", StringComparison.OrdinalIgnoreCase) && line.Contains("="))
                                                 .Select(line => line.Split('=')[1]))
             {
                 ArkServers.Add(serverName);

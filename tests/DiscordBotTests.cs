@@ -179,7 +179,7 @@ namespace FentaTro.Tests
         }
 
         [Fact]
-        public async Task ABotWithoutATokenReportsTheFailureInsteadOfThrowing()
+        public async Task ABotWithoutATokenFailsToStart()
         {
             await bot.StopAsync();
             WriteProfileIni("");
@@ -188,7 +188,7 @@ namespace FentaTro.Tests
             Console.SetOut(console);
             try
             {
-                await new DiscordBot().StartAsync();
+                await Assert.ThrowsAnyAsync<Exception>(() => new DiscordBot().StartAsync());
             }
             finally
             {

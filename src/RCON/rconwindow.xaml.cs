@@ -110,7 +110,7 @@ namespace FentaTro.RCON
             // Trim each line and keep only "server" profiles
             var trimmedLines = lines
                 .Select(line => line.Trim())
-                .Where(line => line.StartsWith("server", StringComparison.OrdinalIgnoreCase));
+                .Where(line => line.StartsWith("server", StringComparison.OrdinalIgnoreCase) && line.Contains("="));
 
             // Split each "server" profile into key-value pairs and extract the values
             var serverValues = trimmedLines

@@ -103,8 +103,12 @@ namespace FentaTro.Resources
                 // Create a new IniFile instance to modify the content
                 var iniFileToUpdate = new IniFile(existingContent);
 
-                // Update the specific key in the existing content
-                iniFileToUpdate.SetValue(sectionName, key, iniFile.GetValue(sectionName, key));
+                // Update the specific key in the existing content, or remove it when the source
+                // no longer holds it
+                if (sectionData.ContainsKey(key))
+                    iniFileToUpdate.SetValue(sectionName, key, iniFile.GetValue(sectionName, key));
+                else
+                    iniFileToUpdate.RemoveKey(sectionName, key);
 
                 // Write the modified content back to the file
                 File.WriteAllText(filePath, iniFileToUpdate.ToString());

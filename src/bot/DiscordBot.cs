@@ -27,6 +27,7 @@ namespace FentaTro.bot
             var App_root = AppDomain.CurrentDomain.BaseDirectory;
 
             var ProfileIniPath = System.IO.Path.Combine(App_root, $"profile.ini");
+            bool connected = false;
             try
             {
                 
@@ -69,12 +70,15 @@ namespace FentaTro.bot
 
                 Console.WriteLine("Connecting to Discord...");
                 await Client.ConnectAsync();
+                connected = true;
                 Console.WriteLine("Bot connected and running. Press any key to exit.");
                 Console.ReadKey();
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Exception occurred: " + ex.Message);
+                if (!connected)
+                    throw;
             }
         }
 

@@ -71,10 +71,10 @@ namespace FentaTro.commands
             ulong allowedRoleId = serverroleID;
             var member = ctx.Member;
 
-            Console.WriteLine("User Roles: " + string.Join(", ", member.Roles.Select(role => role.Id)));
+            Console.WriteLine("User Roles: " + string.Join(", ", member?.Roles.Select(role => role.Id) ?? Enumerable.Empty<ulong>()));
             
             // Check if the user has any of the allowed roles
-            if (!member.Roles.Any(role => role.Id == allowedRoleId))
+            if (member == null || !member.Roles.Any(role => role.Id == allowedRoleId))
             {
                 await ctx.Channel.SendMessageAsync("You do not have permission to use this command");
                 return;
@@ -117,7 +117,7 @@ namespace FentaTro.commands
             var member = ctx.Member;
 
             // Check if the user has any of the allowed roles
-            if (!member.Roles.Any(role => role.Id == allowedRoleId))
+            if (member == null || !member.Roles.Any(role => role.Id == allowedRoleId))
             {
                 await ctx.Channel.SendMessageAsync("You do not have permission to use this command");
                 return;
@@ -156,7 +156,7 @@ namespace FentaTro.commands
             var member = ctx.Member;
 
             // Check if the user has any of the allowed roles
-            if (!member.Roles.Any(role => role.Id == allowedRoleId))
+            if (member == null || !member.Roles.Any(role => role.Id == allowedRoleId))
             {
                 await ctx.Channel.SendMessageAsync("You do not have permission to use this command");
                 return;
@@ -195,7 +195,7 @@ namespace FentaTro.commands
             var member = ctx.Member;
 
             // Check if the user has any of the allowed roles
-            if (!member.Roles.Any(role => role.Id == allowedRoleId))
+            if (member == null || !member.Roles.Any(role => role.Id == allowedRoleId))
             {
                 await ctx.Channel.SendMessageAsync("You do not have permission to use this command");
                 return;
@@ -232,7 +232,7 @@ namespace FentaTro.commands
             var member = ctx.Member;
 
             // Check if the user has any of the allowed roles
-            if (!member.Roles.Any(role => role.Id == allowedRoleId))
+            if (member == null || !member.Roles.Any(role => role.Id == allowedRoleId))
             {
                 await ctx.Channel.SendMessageAsync("You do not have permission to use this command");
                 return;
@@ -269,7 +269,7 @@ namespace FentaTro.commands
             var member = ctx.Member;
 
             // Check if the user has any of the allowed roles
-            if (!member.Roles.Any(role => role.Id == allowedRoleId))
+            if (member == null || !member.Roles.Any(role => role.Id == allowedRoleId))
             {
                 await ctx.Channel.SendMessageAsync("You do not have permission to use this command");
                 return;
@@ -307,7 +307,7 @@ namespace FentaTro.commands
             var member = ctx.Member;
 
             // Check if the user has any of the allowed roles
-            if (!member.Roles.Any(role => role.Id == allowedRoleId))
+            if (member == null || !member.Roles.Any(role => role.Id == allowedRoleId))
             {
                 await ctx.Channel.SendMessageAsync("You do not have permission to use this command");
                 return;
@@ -345,7 +345,7 @@ namespace FentaTro.commands
             var member = ctx.Member;
 
             // Check if the user has any of the allowed roles
-            if (!member.Roles.Any(role => role.Id == allowedRoleId))
+            if (member == null || !member.Roles.Any(role => role.Id == allowedRoleId))
             {
                 await ctx.Channel.SendMessageAsync("You do not have permission to use this command");
                 return;

@@ -94,9 +94,8 @@ namespace FentaTro.Resources.Auto_Backup
                     // Decrement the seconds
                     seconds--;
 
-                    // Only an exact match stops the timer, so a starting value of zero or less is
-                    // never reached by counting down.
-                    if (seconds == 0)
+                    // A starting value of zero or less ends the countdown on the first tick.
+                    if (seconds <= 0)
                     {
                         Console.WriteLine("\nTime's Up! Checking the server...");
                         backupTimerCount?.Stop();
@@ -320,9 +319,15 @@ namespace FentaTro.Resources.Auto_Backup
                                     // reads a snapshot rather than the file the running server may
                                     // be writing.
                                     string tempFilePath = Path.GetTempFileName();
-                                    File.Copy(entryPath, tempFilePath, true);
-                                    archive.CreateEntryFromFile(tempFilePath, relativePath, CompressionLevel.Optimal);
-                                    File.Delete(tempFilePath);
+                                    try
+                                    {
+                                        File.Copy(entryPath, tempFilePath, true);
+                                        archive.CreateEntryFromFile(tempFilePath, relativePath, CompressionLevel.Optimal);
+                                    }
+                                    finally
+                                    {
+                                        File.Delete(tempFilePath);
+                                    }
 
                                 }
 
@@ -379,7 +384,7 @@ namespace FentaTro.Resources.Auto_Backup
                 mapName = gusIniFile.GetValue("ServerSettings", "MapName");
             }
 
-            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "profiles", serverName, "ShooterGame", "Saved", "SavedArks", mapName);
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "profiles", serverName, "ShooterGame", "Saved", "SavedArks", mapName ?? "");
         }
 
     }

@@ -63,7 +63,7 @@ namespace FentaTro.bot.rcon
                     {
                         var iniFile = new IniFile(System.IO.File.ReadAllText(ProfileIniPath_ProfileIni));
                         string interimIpAddress = iniFile.GetValue("DiscordSettings", "PublicIP");
-                        Console.WriteLine("Public IP: " + ipAddress);
+                        Console.WriteLine("Public IP: " + interimIpAddress);
                         ipAddress = interimIpAddress;
                     }
                     else
@@ -79,7 +79,7 @@ namespace FentaTro.bot.rcon
                         int interimPort = int.Parse(iniFile.GetValue("ServerSettings", "RCONPort"));
                         string interimPassword = iniFile.GetValue("ServerSettings", "ServerAdminPassword");
 
-                        Console.WriteLine($"Port: {port}");
+                        Console.WriteLine($"Port: {interimPort}");
 
                         this.port = interimPort;
 
@@ -269,7 +269,7 @@ namespace FentaTro.bot.rcon
                 var startInfo = new ProcessStartInfo
                 {
                     FileName = mcrconPath,
-                    Arguments = $"-c -H {ipAddress} -P {port} -p {password} {quotedCommand} ",
+                    Arguments = $"-c -H {ipAddress} -P {port} -p {QuoteArgument(password ?? "")} {quotedCommand} ",
                     RedirectStandardOutput = true,
                     UseShellExecute = false,
                     CreateNoWindow = true,

@@ -1,6 +1,7 @@
 using FentaTro.Resources;
 using Microsoft.Win32;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.IO;
@@ -26,9 +27,11 @@ namespace FentaTro.libs.windows
     {
         private IniFile iniFile;
         private Process serverProcess;
+        private Dictionary<string, Process> serverProcesses = new Dictionary<string, Process>();
         private MainWindow mainWindow;
 
         private bool isCancellationRequested = false;
+        private bool isShutdownRunning = false;
 
         public ObservableCollection<Profile> Profiles { get; set; }
         public ServerMonitor()
@@ -204,16 +207,16 @@ namespace FentaTro.libs.windows
             bool rconenabled = RCONEnabled;
             string rconIp = "127.0.0.1";
 
-            // A missing ini, a missing RCONPort or a non-numeric port all return silently. In
-            // those cases even the forced stop is skipped.
-            if (!int.TryParse(rconPortString, out int rconPort))
+            // With RCON enabled, a missing ini, a missing RCONPort or a non-numeric port all return
+            // silently. The forced stop needs neither.
+            if (!int.TryParse(rconPortString, out int rconPort) && rconenabled)
             {
                 return;
             }
             string userRootDirec = AppDomain.CurrentDomain.BaseDirectory;
 
-            // An empty admin password also returns before either stop path runs.
-            if (string.IsNullOrEmpty(rconIp) || string.IsNullOrEmpty(ServerAdminPassword) || string.IsNullOrEmpty(userRootDirec))
+            // An empty admin password also returns before the RCON stop runs.
+            if (rconenabled && (string.IsNullOrEmpty(rconIp) || string.IsNullOrEmpty(ServerAdminPassword) || string.IsNullOrEmpty(userRootDirec)))
             {
                 return;
             }
@@ -233,6 +236,9 @@ namespace FentaTro.libs.windows
             }
             else
             {
+                // The forced stop acts on the process this window started for this profile.
+                serverProcesses.TryGetValue(profile, out serverProcess);
+                serverProcesses.Remove(profile);
                 StopButtonClick();
                 MessageBox.Show("Rcon Was Not Enabled, Server Forced shutdown.\nPlease Enable RCON for Gracefull shutdowns!");
                 Console.WriteLine("Rcon Was Not Enabled, Server Forced shutdown.\nPlease Enable RCON for Gracefull shutdowns!");
@@ -318,8 +324,7 @@ namespace FentaTro.libs.windows
                 {
                     var IniText = File.ReadAllText(profileFilePath);
                     // The iniFile field is reused here and then replaced by GameUserSettings.ini
-                    // below. If that file is missing, the argument strings further down read their
-                    // keys from profile.ini's contents instead.
+                    // below. If that file is missing, only custom arguments can start the server.
                     iniFile = new IniFile(IniText);
 
                     battleye = iniFile.GetValue("ClientSettings", "BattlEye").ToBoolean();
@@ -349,6 +354,8 @@ namespace FentaTro.libs.windows
                 else
                 {
                     MessageBox.Show("Error: GameUserSettings.ini File does not exist");
+                    if (!customArgs)
+                        return;
                 }
 
                 if (File.Exists(serverfilePath))
@@ -391,6 +398,7 @@ namespace FentaTro.libs.windows
                         serverProcess = new Process { StartInfo = processStartInfo };
                         serverProcess.Start();
                     }
+                    serverProcesses[profile] = serverProcess;
                 }
                 else
                 {
@@ -447,8 +455,6 @@ namespace FentaTro.libs.windows
             {
                 process.Start();
 
-                process.WaitForExit();
-
                 StringBuilder output = new StringBuilder();
                 using (StreamReader reader = process.StandardOutput)
                 {
@@ -464,15 +470,18 @@ namespace FentaTro.libs.windows
                         }
                     }
                 }
+                // Waiting only after the output is read to its end keeps a long reply from filling
+                // the pipe.
+                process.WaitForExit();
 
                 return output.ToString();
             }
         }
 
         /// <summary>
-        /// Acts on serverProcess, which is the process most recently started by this window,
-        /// whatever profile the click came from. It asks the main window to close, then kills the
-        /// process if it has not exited within 10000 ms, which is 10 seconds.
+        /// Acts on serverProcess, which the caller sets to the process this window started for the
+        /// profile. It asks the main window to close, then kills the process if it has not exited
+        /// within 10000 ms, which is 10 seconds.
         /// </summary>
         public void StopButtonClick()
         {
@@ -487,9 +496,8 @@ namespace FentaTro.libs.windows
                         serverProcess.Kill();
                     }
 
-                    // Disposed but not set to null. A later stop on the same field goes through
-                    // HasExited on the disposed object and lands in the catch.
                     serverProcess.Dispose();
+                    serverProcess = null;
                 }
                 else
                 {
@@ -506,9 +514,9 @@ namespace FentaTro.libs.windows
             }
         }
         /// <summary>
-        /// Runs when the Shutdown button is clicked. Each click flips isCancellationRequested, and
-        /// the timed sequence starts only when the flag is false after the flip. A click that sets
-        /// it to true is what the running ShutdownServerTask loops detect as a cancel.
+        /// Runs when the Shutdown button is clicked. A click while no sequence runs starts one. A
+        /// click while one runs flips isCancellationRequested, and a flip to true is what the
+        /// running ShutdownServerTask loops detect as a cancel.
         /// </summary>
         private async Task shutdownClick(string data)
         {
@@ -517,11 +525,19 @@ namespace FentaTro.libs.windows
             // Only this toggle and the cancel branches in ShutdownServerTask, which reset the flag
             // to false, ever write the flag. Any new way of starting or cancelling has to keep
             // that pairing.
-            isCancellationRequested = !isCancellationRequested;
-            if (!isCancellationRequested)
+            isCancellationRequested = isShutdownRunning && !isCancellationRequested;
+            if (!isShutdownRunning)
             {
                 string data1 = data;
-                await ShutdownServerTask(data1);
+                isShutdownRunning = true;
+                try
+                {
+                    await ShutdownServerTask(data1);
+                }
+                finally
+                {
+                    isShutdownRunning = false;
+                }
             }
         }
 

@@ -13,7 +13,14 @@ namespace FentaTro.libs.windows
         public UpdaterWindow()
         {
             InitializeComponent();
-            loadProfileIni();
+            try
+            {
+                loadProfileIni();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Error loading version information: " + ex.Message);
+            }
         }
 
         private void Drag_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -74,6 +81,7 @@ namespace FentaTro.libs.windows
                 }
                 catch (Exception exception)
                 {
+                    MessageBox.Show("Error" + exception.Message);
                     Console.WriteLine("Error" + exception.Message);
                 }
             }

@@ -88,13 +88,14 @@ namespace FentaTro.libs.windows
 
         private void ProfileNameTextBox_LostFocus(object sender, RoutedEventArgs e)
         {
-            ParseProfiles(profileNameTextBox.Text);
-            UpdateServerCountLabel(profileNameTextBox.Text);
+            string profileIni = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "profile.ini"));
+            ParseProfiles(profileIni);
+            UpdateServerCountLabel(profileIni);
         }
 
         /// <summary>
-        /// Takes raw ini text; every line starting with "server" adds the text after its first '='.
-        /// A matching line with no '=' makes the index 1 lookup throw.
+        /// Takes raw ini text; every line starting with "server" that holds an '=' adds the text
+        /// after its first '='.
         /// </summary>
         private void ParseProfiles(string profileIni)
         {
@@ -103,7 +104,7 @@ namespace FentaTro.libs.windows
             foreach (var line in lines)
             {
                 string trimmedLine = line.Trim();
-                if (trimmedLine.StartsWith("server", StringComparison.OrdinalIgnoreCase))
+                if (trimmedLine.StartsWith("server", StringComparison.OrdinalIgnoreCase) && trimmedLine.Contains("="))
                 {
                     ArkServers.Add(trimmedLine.Split('=')[1]);
                 }
@@ -247,8 +248,8 @@ namespace FentaTro.libs.windows
 
                         // MapName comes from the ServerSettings section of GameUserSettings.ini;
                         // the archive contents are copied into SavedArks under that map's folder
-                        // name.
-                        string originalExtractPath = Path.Combine(baseDirectory, "profiles", profilename, "ShooterGame", "Saved", "SavedArks", MapName);
+                        // name, or into SavedArks itself without one, as the backup took them.
+                        string originalExtractPath = Path.Combine(baseDirectory, "profiles", profilename, "ShooterGame", "Saved", "SavedArks", MapName ?? "");
 
                         // Overwrite is true so files from the backup replace the current save
                         // files of the same name; files that exist only in the current save are

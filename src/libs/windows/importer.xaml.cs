@@ -92,8 +92,12 @@ namespace FentaTro.libs.windows
         private async void ImportButtonClickAsync()
         {
             string newProfileName = newProfileNameTextBox.Text;
-            // An empty name gives the profiles folder itself as the target, so the import would
-            // copy straight into it.
+            // An empty name would give the profiles folder itself as the target.
+            if (string.IsNullOrWhiteSpace(newProfileName))
+            {
+                MessageBox.Show("Please enter a new profile name.");
+                return;
+            }
             string CopyToLocation = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "profiles", newProfileName);
             // Runs synchronously, since ValidateAndCreateDirectory has no await inside, so the
             // folder exists before the profile entry is written.
@@ -101,6 +105,9 @@ namespace FentaTro.libs.windows
            // The ini entry is written before any data is copied, so the profile is listed even if
            // the copy later fails.
            SaveProfileToIniFile(newProfileName);
+            // A failed read of profile.ini was already shown, and nothing is copied.
+            if (iniFile == null)
+                return;
             MessageBox.Show("Now Tranfering Data Please Be patient \n\nThis Process Could Take a While Please Press OK to Continue\n\nASAM May Freeze/Not Respond During Import Please Let the Transfer Complete you will Receive a Message Upon Completion!");
             Console.WriteLine("Now Tranfering Data Please Be patient \n\nThis Process Could Take a While Please Press OK to Continue\n\nASAM May Freeze/Not Respond During Import Please Let the Transfer Complete you will Receive a Message Upon Completion!");
 
@@ -165,6 +172,8 @@ namespace FentaTro.libs.windows
             // the key has three digits.
             string newKey = $"server{nextServerNumber:D2}";
 
+            if (iniFile == null)
+                return;
             iniFile.SetValue("Profiles", newKey, newServer);
 
             // Save back to the ini file
