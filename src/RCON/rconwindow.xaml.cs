@@ -256,7 +256,7 @@ namespace FentaTro.RCON
             CommandResponseTextBox.ScrollToEnd();
         }
 
-        public const string RCON_COMMAND_LITPLAYERS = "listplayers";
+        public const string RCON_COMMAND_LISTPLAYERS = "listplayers";
         public const string RCON_COMMAND_GETCHAT = "getchat";
         public const string RCON_COMMAND_SERVERCHAT = "serverchat";
         public const string RCON_COMMAND_WILDDINOWIPE = "DestroyWildDinos";
@@ -267,7 +267,7 @@ namespace FentaTro.RCON
 
         private async void ButtonListplayers_Click(object sender, RoutedEventArgs e)
         {
-            string command = RCON_COMMAND_LITPLAYERS;
+            string command = RCON_COMMAND_LISTPLAYERS;
 
             // Call ExecuteRconCommandAsync and get the response
             string response = await ExecuteRconCommandAsync(mcrconPath, ipAddress, port, password, command);

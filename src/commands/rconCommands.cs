@@ -24,16 +24,16 @@ namespace FentaTro.commands
         /// </summary>
         public RconCommands() 
         {
-            FetchGuildIdAsync().Wait();
+            FetchRoleIdAsync().Wait();
         }
 
         /// <summary>
         /// This method fetches the allowed role ID from the profile.ini file asynchronously
         /// </summary>
         /// <returns>The role ID.</returns>
-        public async Task<ulong> FetchGuildIdAsync()
+        public async Task<ulong> FetchRoleIdAsync()
         {
-            Console.WriteLine("Start FetchGuildIdAsync");
+            Console.WriteLine("Start FetchRoleIdAsync");
             var App_root = AppDomain.CurrentDomain.BaseDirectory;
             var ProfileIniPath = System.IO.Path.Combine(App_root, $"profile.ini");
             serverroleID = 0;
@@ -55,7 +55,7 @@ namespace FentaTro.commands
                 Console.WriteLine("Error: Profile.ini File does not Exist");
             }
 
-            Console.WriteLine($"End FetchGuildIdAsync. serverroleID: {serverroleID}");
+            Console.WriteLine($"End FetchRoleIdAsync. serverroleID: {serverroleID}");
             return serverroleID;
         }
 
@@ -68,13 +68,12 @@ namespace FentaTro.commands
         [Command("listplayers")]
         public async Task ListPlayersEmbed(CommandContext ctx, string serverName)
         {
-            ulong allowedRoleId = serverroleID;
             var member = ctx.Member;
 
             Console.WriteLine("User Roles: " + string.Join(", ", member?.Roles.Select(role => role.Id) ?? Enumerable.Empty<ulong>()));
             
             // Check if the user has any of the allowed roles
-            if (member == null || !member.Roles.Any(role => role.Id == allowedRoleId))
+            if (member == null || !member.Roles.Any(role => role.Id == serverroleID))
             {
                 await ctx.Channel.SendMessageAsync("You do not have permission to use this command");
                 return;
@@ -113,11 +112,10 @@ namespace FentaTro.commands
         [Command("kick")]
         public async Task KickPlayer(CommandContext ctx, string playerID, string serverName)
         {
-            ulong allowedRoleId = serverroleID;
             var member = ctx.Member;
 
             // Check if the user has any of the allowed roles
-            if (member == null || !member.Roles.Any(role => role.Id == allowedRoleId))
+            if (member == null || !member.Roles.Any(role => role.Id == serverroleID))
             {
                 await ctx.Channel.SendMessageAsync("You do not have permission to use this command");
                 return;
@@ -152,11 +150,10 @@ namespace FentaTro.commands
         [Command("ban")]
         public async Task BanPlayer(CommandContext ctx, string playerID, string serverName)
         {
-            ulong allowedRoleId = serverroleID;
             var member = ctx.Member;
 
             // Check if the user has any of the allowed roles
-            if (member == null || !member.Roles.Any(role => role.Id == allowedRoleId))
+            if (member == null || !member.Roles.Any(role => role.Id == serverroleID))
             {
                 await ctx.Channel.SendMessageAsync("You do not have permission to use this command");
                 return;
@@ -191,11 +188,10 @@ namespace FentaTro.commands
         [Command("unban")]
         public async Task unBanPlayer(CommandContext ctx, string playerID, string serverName)
         {
-            ulong allowedRoleId = serverroleID;
             var member = ctx.Member;
 
             // Check if the user has any of the allowed roles
-            if (member == null || !member.Roles.Any(role => role.Id == allowedRoleId))
+            if (member == null || !member.Roles.Any(role => role.Id == serverroleID))
             {
                 await ctx.Channel.SendMessageAsync("You do not have permission to use this command");
                 return;
@@ -228,11 +224,10 @@ namespace FentaTro.commands
         [Command("saveworld")]
         public async Task saveWorld(CommandContext ctx, string serverName)
         {
-            ulong allowedRoleId = serverroleID;
             var member = ctx.Member;
 
             // Check if the user has any of the allowed roles
-            if (member == null || !member.Roles.Any(role => role.Id == allowedRoleId))
+            if (member == null || !member.Roles.Any(role => role.Id == serverroleID))
             {
                 await ctx.Channel.SendMessageAsync("You do not have permission to use this command");
                 return;
@@ -265,11 +260,10 @@ namespace FentaTro.commands
         [Command("dinowipe")]
         public async Task dinowipe(CommandContext ctx, string serverName)
         {
-            ulong allowedRoleId = serverroleID;
             var member = ctx.Member;
 
             // Check if the user has any of the allowed roles
-            if (member == null || !member.Roles.Any(role => role.Id == allowedRoleId))
+            if (member == null || !member.Roles.Any(role => role.Id == serverroleID))
             {
                 await ctx.Channel.SendMessageAsync("You do not have permission to use this command");
                 return;
@@ -303,11 +297,10 @@ namespace FentaTro.commands
         [Command("rcon")]
         public async Task customCommand(CommandContext ctx, string customCommand, string serverName)
         {
-            ulong allowedRoleId = serverroleID;
             var member = ctx.Member;
 
             // Check if the user has any of the allowed roles
-            if (member == null || !member.Roles.Any(role => role.Id == allowedRoleId))
+            if (member == null || !member.Roles.Any(role => role.Id == serverroleID))
             {
                 await ctx.Channel.SendMessageAsync("You do not have permission to use this command");
                 return;
@@ -341,11 +334,10 @@ namespace FentaTro.commands
         [Command("stopserver")]
         public async Task stopserver(CommandContext ctx, string serverName)
         {
-            ulong allowedRoleId = serverroleID;
             var member = ctx.Member;
 
             // Check if the user has any of the allowed roles
-            if (member == null || !member.Roles.Any(role => role.Id == allowedRoleId))
+            if (member == null || !member.Roles.Any(role => role.Id == serverroleID))
             {
                 await ctx.Channel.SendMessageAsync("You do not have permission to use this command");
                 return;

@@ -25,7 +25,7 @@ namespace FentaTro.bot.rcon
         private string NoResponseOutput = "NO_RESPONSE";              // Output to return when no response is received
 
         // Define known ASA Shootergame RCON commands
-        public const string RCON_COMMAND_LITPLAYERS = "listplayers"; // List all players
+        public const string RCON_COMMAND_LISTPLAYERS = "listplayers"; // List all players
         public const string RCON_COMMAND_GETCHAT = "getchat";        // Get chat messages
         public const string RCON_COMMAND_SERVERCHAT = "serverchat";  // Send server chat message
         public const string RCON_COMMAND_WILDDINOWIPE = "DestroyWildDinos"; // Destroy wild dinos
@@ -50,21 +50,19 @@ namespace FentaTro.bot.rcon
             try
             {
 
-                string profileName = serverName;
-                Console.WriteLine("Received Profile : " + profileName);
+                Console.WriteLine("Received Profile : " + serverName);
                 var App_root = AppDomain.CurrentDomain.BaseDirectory;
-                var ProfileIniPath_gameuserSettings = System.IO.Path.Combine(new[] { App_root, "profiles", profileName, "ShooterGame", "Saved", "Config", "WindowsServer", "GameUserSettings.ini" });
+                var ProfileIniPath_gameuserSettings = System.IO.Path.Combine(new[] { App_root, "profiles", serverName, "ShooterGame", "Saved", "Config", "WindowsServer", "GameUserSettings.ini" });
                 var ProfileIniPath_ProfileIni = System.IO.Path.Combine(App_root, $"profile.ini");
 
-                if (profileName != "ALL")
+                if (serverName != "ALL")
                 {
 
                     if (System.IO.File.Exists(ProfileIniPath_ProfileIni))
                     {
                         var iniFile = new IniFile(System.IO.File.ReadAllText(ProfileIniPath_ProfileIni));
-                        string interimIpAddress = iniFile.GetValue("DiscordSettings", "PublicIP");
-                        Console.WriteLine("Public IP: " + interimIpAddress);
-                        ipAddress = interimIpAddress;
+                        ipAddress = iniFile.GetValue("DiscordSettings", "PublicIP");
+                        Console.WriteLine("Public IP: " + ipAddress);
                     }
                     else
                     {
@@ -76,14 +74,10 @@ namespace FentaTro.bot.rcon
                     {
                         var iniFile = new IniFile(System.IO.File.ReadAllText(ProfileIniPath_gameuserSettings));
 
-                        int interimPort = int.Parse(iniFile.GetValue("ServerSettings", "RCONPort"));
-                        string interimPassword = iniFile.GetValue("ServerSettings", "ServerAdminPassword");
+                        this.port = int.Parse(iniFile.GetValue("ServerSettings", "RCONPort"));
+                        this.password = iniFile.GetValue("ServerSettings", "ServerAdminPassword");
 
-                        Console.WriteLine($"Port: {interimPort}");
-
-                        this.port = interimPort;
-
-                        this.password = interimPassword;
+                        Console.WriteLine($"Port: {this.port}");
                     }
 
                     else
@@ -114,7 +108,7 @@ namespace FentaTro.bot.rcon
 
 
 
-            string command = "Kickplayer" + " " + playerID;
+            string command = RCON_COMMAND_KICKPLAYER + " " + playerID;
             string response = await ExecuteRconCommandAsync(mcrconPath, ipAddress, port, password, command);
 
             port = 0;
@@ -134,7 +128,7 @@ namespace FentaTro.bot.rcon
             await FetchProfileInformationForRCON(serverName);
 
 
-            string command = "BanPlayer" + " " + playerID;
+            string command = RCON_COMMAND_BANPLAYER + " " + playerID;
             string response = await ExecuteRconCommandAsync(mcrconPath, ipAddress, port, password, command);
 
             port = 0;
@@ -152,7 +146,7 @@ namespace FentaTro.bot.rcon
         {
             await FetchProfileInformationForRCON(serverName);
 
-            string command = "UnbanPlayer" + " " + playerID;
+            string command = RCON_COMMAND_UNBANPLAYER + " " + playerID;
             string response = await ExecuteRconCommandAsync(mcrconPath, ipAddress, port, password, command);
 
             port = 0;
@@ -223,7 +217,7 @@ namespace FentaTro.bot.rcon
         {
             await FetchProfileInformationForRCON(serverName);
 
-            string command = RCON_COMMAND_LITPLAYERS;
+            string command = RCON_COMMAND_LISTPLAYERS;
             string response = await ExecuteRconCommandAsync(mcrconPath, ipAddress, port, password, command);
 
             port = 0;
