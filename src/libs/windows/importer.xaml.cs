@@ -12,8 +12,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Diagnostics;
 using static System.Net.Mime.MediaTypeNames;
-using DotNetSafeOpenFolder = System.Windows.Forms.FolderBrowserDialog;
-using DotNetSafeDialogResult = System.Windows.Forms.DialogResult;
 using MessageBox = System.Windows.MessageBox;
 using Path = System.IO.Path;
 
@@ -72,14 +70,13 @@ namespace FentaTro.libs.windows
 
         private void OpenFolderDialogButton_Click(object sender, RoutedEventArgs e)
         {
-            using (var FolderBrowserDialog = new DotNetSafeOpenFolder())
+            using (var folderBrowserDialog = new FolderBrowserDialog())
             {
-                FolderBrowserDialog.SelectedPath = @"C:\"; // Set the initial directory to root
+                folderBrowserDialog.SelectedPath = @"C:\"; // Set the initial directory to root
 
-                if (FolderBrowserDialog.ShowDialog() == DotNetSafeDialogResult.OK)
+                if (folderBrowserDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    string selectedFolderpath = FolderBrowserDialog.SelectedPath;
-                    SelectedFolderPath.Text = selectedFolderpath;
+                    SelectedFolderPath.Text = folderBrowserDialog.SelectedPath;
                 }
             }
         }
@@ -162,8 +159,6 @@ namespace FentaTro.libs.windows
 
         private void SaveProfileToIniFile(string profileName)
         {
-            string newServer = profileName;
-
             string iniFilePath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "profile.ini");
 
             int nextServerNumber = GetNextServerNumber(iniFilePath);
@@ -174,7 +169,7 @@ namespace FentaTro.libs.windows
 
             if (iniFile == null)
                 return;
-            iniFile.SetValue("Profiles", newKey, newServer);
+            iniFile.SetValue("Profiles", newKey, profileName);
 
             // Save back to the ini file
             SaveIniFile(iniFilePath);
