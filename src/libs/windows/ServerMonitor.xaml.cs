@@ -183,13 +183,12 @@ namespace FentaTro.libs.windows
         /// Stops a server gracefully with DoExit over RCON when RCONEnabled is true. Otherwise it
         /// force-stops through StopButtonClick.
         /// </summary>
-        private async Task StopServerButtonClick(string data)
+        private async Task StopServerButtonClick(string profile)
         {
             string rconPortString = null;
             string ServerAdminPassword = null;
             bool RCONEnabled = false;
             string userRootDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            string profile = data;
             string iniFilePath = Path.Combine(userRootDirectory, "profiles", profile, "ShooterGame", "Saved", "Config", "WindowsServer", "GameUserSettings.ini");
 
             if (File.Exists(iniFilePath))
@@ -197,37 +196,32 @@ namespace FentaTro.libs.windows
                 var IniText = File.ReadAllText(iniFilePath);
                 iniFile = new IniFile(IniText);
 
-                var rconPortValue = iniFile.GetValue("ServerSettings", "RCONPort");
-                var rconAdminPassword = iniFile.GetValue("ServerSettings", "ServerAdminPassword");
+                rconPortString = iniFile.GetValue("ServerSettings", "RCONPort");
+                ServerAdminPassword = iniFile.GetValue("ServerSettings", "ServerAdminPassword");
                 RCONEnabled = iniFile.GetValue("ServerSettings", "RCONEnabled").ToBoolean();
-
-                rconPortString = rconPortValue;
-                ServerAdminPassword = rconAdminPassword;
             }
-            bool rconenabled = RCONEnabled;
             string rconIp = "127.0.0.1";
 
             // With RCON enabled, a missing ini, a missing RCONPort or a non-numeric port all return
             // silently. The forced stop needs neither.
-            if (!int.TryParse(rconPortString, out int rconPort) && rconenabled)
+            if (!int.TryParse(rconPortString, out int rconPort) && RCONEnabled)
             {
                 return;
             }
-            string userRootDirec = AppDomain.CurrentDomain.BaseDirectory;
 
             // An empty admin password also returns before the RCON stop runs.
-            if (rconenabled && (string.IsNullOrEmpty(rconIp) || string.IsNullOrEmpty(ServerAdminPassword) || string.IsNullOrEmpty(userRootDirec)))
+            if (RCONEnabled && (string.IsNullOrEmpty(rconIp) || string.IsNullOrEmpty(ServerAdminPassword) || string.IsNullOrEmpty(userRootDirectory)))
             {
                 return;
             }
 
             string rconCommand = $"servercommand rconIp:{rconIp} rconPort:{rconPort} rconAdminPassword:{ServerAdminPassword} DoExit";
 
-            if (rconenabled)
+            if (RCONEnabled)
             {
                 try
                 {
-                    await ExecuteRconCommandAsync(userRootDirec, rconIp, rconPort, ServerAdminPassword, rconCommand);
+                    await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, ServerAdminPassword, rconCommand);
                 }
                 catch (Exception ex)
                 {
@@ -250,16 +244,15 @@ namespace FentaTro.libs.windows
         /// an anonymous login. The quotes around profiledir keep paths with spaces as a single
         /// argument.
         /// </summary>
-        private async Task UpdateASAButtonClick(string data)
+        private async Task UpdateASAButtonClick(string profile)
         {
             try
             {
                 string steamcmdExtractionFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "steamcmd");
 
-                MessageBox.Show("Now Updating Ark ASA for Profile " + data + ". Please Be Patient. This may take a while!");
+                MessageBox.Show("Now Updating Ark ASA for Profile " + profile + ". Please Be Patient. This may take a while!");
 
                 string userRootDirectory = AppDomain.CurrentDomain.BaseDirectory;
-                string profile = data;
                 string profiledir = Path.Combine(userRootDirectory, "Profiles", profile);
 
                 if (Directory.Exists(steamcmdExtractionFolder) && File.Exists(Path.Combine(steamcmdExtractionFolder, "steamcmd.exe")))
@@ -284,7 +277,7 @@ namespace FentaTro.libs.windows
                         // steamcmd's exit code.
                         await Task.Run(() => steamCMDProcess.WaitForExit());
 
-                        MessageBox.Show("Update For Server: " + data + " Complated. Status Update Completed!");
+                        MessageBox.Show("Update For Server: " + profile + " Complated. Status Update Completed!");
                     }
                 }
                 else
@@ -306,7 +299,7 @@ namespace FentaTro.libs.windows
         /// the BattleEye setting. Without custom arguments, the only difference between the two
         /// built command lines is the -NoBattlEye flag, which appears when BattleEye is off.
         /// </summary>
-        private async Task StartServerButtonClick(string data)
+        private async Task StartServerButtonClick(string profile)
         {
             try
             {
@@ -314,7 +307,6 @@ namespace FentaTro.libs.windows
                 bool battleye = false;
                 string customCommandArgs = null;
                 string userRootDirectory = AppDomain.CurrentDomain.BaseDirectory;
-                string profile = data;
                 string serverfilePath = Path.Combine(userRootDirectory, "profiles", profile, "ShooterGame", "Binaries", "Win64", "ArkAscendedServer.exe");
                 string iniFilePath = Path.Combine(userRootDirectory, "profiles", profile, "ShooterGame", "Saved", "Config", "WindowsServer", "GameUserSettings.ini");
                 string profileFilePath = Path.Combine(userRootDirectory, "profile.ini");
@@ -409,7 +401,7 @@ namespace FentaTro.libs.windows
             catch (Exception ex)
             {
                 MessageBox.Show($"Error: {ex.Message}", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
-                Console.WriteLine($"Error: {ex.Message}", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                Console.WriteLine($"Error: {ex.Message}");
             }
         }
 
@@ -518,7 +510,7 @@ namespace FentaTro.libs.windows
         /// click while one runs flips isCancellationRequested, and a flip to true is what the
         /// running ShutdownServerTask loops detect as a cancel.
         /// </summary>
-        private async Task shutdownClick(string data)
+        private async Task shutdownClick(string profile)
         {
             MessageBox.Show("Shut down process will take 15 mins");
             Console.WriteLine("Shut down process will take 15 mins");
@@ -528,11 +520,10 @@ namespace FentaTro.libs.windows
             isCancellationRequested = isShutdownRunning && !isCancellationRequested;
             if (!isShutdownRunning)
             {
-                string data1 = data;
                 isShutdownRunning = true;
                 try
                 {
-                    await ShutdownServerTask(data1);
+                    await ShutdownServerTask(profile);
                 }
                 finally
                 {
@@ -546,13 +537,12 @@ namespace FentaTro.libs.windows
         /// then 10 more seconds, then saves the world and sends DoExit. The total matches the "15
         /// mins" message in shutdownClick.
         /// </summary>
-        private async Task ShutdownServerTask(string data)
+        private async Task ShutdownServerTask(string profile)
         {
             string rconPortString = null;
             string rconAdminPassword = null;
             bool RCONEnabled = false;
             string userRootDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            string profile = data;
             string iniFilePath = Path.Combine(userRootDirectory, "profiles", profile, "ShooterGame", "Saved", "Config", "WindowsServer", "GameUserSettings.ini");
 
             if (File.Exists(iniFilePath))
@@ -560,12 +550,9 @@ namespace FentaTro.libs.windows
                 var IniText = File.ReadAllText(iniFilePath);
                 iniFile = new IniFile(IniText);
 
-                var rconPortValue = iniFile.GetValue("ServerSettings", "RCONPort");
-                var ServerAdminPassword = iniFile.GetValue("ServerSettings", "ServerAdminPassword");
+                rconPortString = iniFile.GetValue("ServerSettings", "RCONPort");
+                rconAdminPassword = iniFile.GetValue("ServerSettings", "ServerAdminPassword");
                 RCONEnabled = iniFile.GetValue("ServerSettings", "RCONEnabled").ToBoolean();
-
-                rconPortString = rconPortValue;
-                rconAdminPassword = ServerAdminPassword;
             }
 
             string rconIp = "127.0.0.1";
@@ -577,7 +564,6 @@ namespace FentaTro.libs.windows
                 return;
             }
 
-            string mcrconPath = AppDomain.CurrentDomain.BaseDirectory;
             string profilepath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "profile.ini");
             
             // Every step, including the grace message, depends on profile.ini existing. Without it
@@ -606,14 +592,14 @@ namespace FentaTro.libs.windows
 
                 try
                 {
-                    await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, rconCommand); // grace
+                    await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, rconCommand); // grace
 
                     // Cancellation is checked before each wait and before each of the final two
                     // commands. A cancel sends the configured cancel message, resets the flag and
                     // ends the sequence without saving.
                     if (isCancellationRequested)
                     {
-                        await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
+                        await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
                         isCancellationRequested = false;
                         return;
                     }
@@ -626,27 +612,27 @@ namespace FentaTro.libs.windows
                     {
                         if (isCancellationRequested)
                         {
-                            await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
+                            await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
                             isCancellationRequested = false;
                             return;
                         }
                         await Task.Delay(TimeSpan.FromSeconds(1));
                     }
 
-                    await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessage01Command);
+                    await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessage01Command);
 
                     Task delayTaskCommand2 = DelayAndCheckAsyncFive();
                     while (!delayTaskCommand2.IsCompleted)
                     {
                         if (isCancellationRequested)
                         {
-                            await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
+                            await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
                             isCancellationRequested = false;
                             return;
                         }
                         await Task.Delay(TimeSpan.FromSeconds(1));
                     }
-                    await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessage02Command);
+                    await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessage02Command);
 
                     // This gap is 4 minutes, unlike the two 5 minute gaps before it, so the three
                     // warnings go out at 5, 10 and 14 minutes.
@@ -655,26 +641,26 @@ namespace FentaTro.libs.windows
                     {
                         if (isCancellationRequested)
                         {
-                            await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
+                            await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
                             isCancellationRequested = false;
                             return;
                         }
                         await Task.Delay(TimeSpan.FromSeconds(1));
                     }
-                    await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessage03Command);
+                    await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessage03Command);
 
                     Task delayTaskCommand4 = DelayAndCheckAsyncOne();
                     while (!delayTaskCommand4.IsCompleted)
                     {
                         if (isCancellationRequested)
                         {
-                            await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
+                            await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
                             isCancellationRequested = false;
                             return;
                         }
                         await Task.Delay(TimeSpan.FromSeconds(1));
                     } 
-                    await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessageSaveCommand);
+                    await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessageSaveCommand);
 
                     // Gives players 10 seconds between the save warning and the actual saveworld
                     // command. The flag is only checked after this wait, not during it.
@@ -682,21 +668,21 @@ namespace FentaTro.libs.windows
 
                     if (isCancellationRequested)
                     {
-                        await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
+                        await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
                         isCancellationRequested = false;
                         return;
                     }
                     // saveworld is sent before DoExit so the world is saved before the server
                     // quits.
-                    await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, commandSaveWorld);
+                    await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, commandSaveWorld);
 
                     if (isCancellationRequested)
                     {
-                        await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
+                        await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
                         isCancellationRequested = false;
                         return;
                     }
-                    await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, quitCommand);
+                    await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, quitCommand);
 
                 }
                 catch (Exception e)
