@@ -158,7 +158,7 @@ namespace FentaTro.Resources.Auto_Backup
 
             if (performBackup)
             {
-                // Call the BackupFunction method
+                // Call the PerformBackup method
                 PerformBackup();
             }
             else
@@ -181,12 +181,12 @@ namespace FentaTro.Resources.Auto_Backup
             if (iniFile._sections.TryGetValue("Profiles", out var profilesSection))
             {
                 Console.WriteLine("Iterating through profiles...");
-                // Iterate through each form in the section
+                // Iterate through each profile in the section
                 foreach (var profile in profilesSection)
                 {
                     string folderToBackup = profile.Value;
 
-                    // Get the corresponding folder path based on the form name
+                    // Get the corresponding folder path based on the profile name
                     string folderPath = GetFolderPathForServer(folderToBackup);
 
                     Console.WriteLine($"Checking folder for {folderToBackup} - Path: {folderPath}");
@@ -199,7 +199,7 @@ namespace FentaTro.Resources.Auto_Backup
 
                         if(File.Exists(serverProfileFile))
                         {
-                            // Read the servprofile.ini file
+                            // Read the serverProfile.ini file
                             IniFile serverProfile = new IniFile(File.ReadAllText(serverProfileFile));
 
                             // Get the processID value

@@ -7,17 +7,17 @@ namespace FentaTro.libs.windows
         /// <summary>
         /// Backing field for ServerName.
         /// </summary>
-        private string _serverNAme;
+        private string _serverName;
         public string ServerName
         {
-            get { return _serverNAme; }
+            get { return _serverName; }
             set
             {
                 // Raises PropertyChanged only when the value actually changes, so setting the same
                 // name again does not notify bindings.
-                if (_serverNAme != value)
+                if (_serverName != value)
                 {
-                    _serverNAme = value;
+                    _serverName = value;
                     OnPropertyChanged(nameof(ServerName));
                 }
             }

@@ -58,15 +58,14 @@ namespace FentaTro.libs.windows
         private void loadProfileIni()
         {
             var App_root = AppDomain.CurrentDomain.BaseDirectory;
-            var profileWindowProfilePath = System.IO.Path.Combine(App_root, $"profile.ini");
-            var iniFile = new IniFile(System.IO.File.ReadAllText(profileWindowProfilePath));
+            var profileIniPath = System.IO.Path.Combine(App_root, $"profile.ini");
+            var iniFile = new IniFile(System.IO.File.ReadAllText(profileIniPath));
             currentVersiontextBox.Text = iniFile.GetValue("ProfileSettings", "version");
             string url = "http://updates.example/Servers/ASAM/version.txt";
 
             using (WebClient client = new WebClient())
             {
-                string data = client.DownloadString(url);
-                latestVersiontextBox.Text = data;
+                latestVersiontextBox.Text = client.DownloadString(url);
             }
         }
 

@@ -140,9 +140,9 @@ namespace FentaTro.libs.windows
         public void RetrieveProfileInformation()
         {
             // If profile.ini has no Profiles section, the list stays empty without error.
-            if (iniFile._sections.TryGetValue("Profiles", out Dictionary<string, string> mySection))
+            if (iniFile._sections.TryGetValue("Profiles", out Dictionary<string, string> profilesSection))
             {
-                foreach (var detail in mySection)
+                foreach (var detail in profilesSection)
                 {
                     string profileName = detail.Value;
                     ArkServers.Add(profileName);
@@ -179,12 +179,12 @@ namespace FentaTro.libs.windows
 
         private void RecoverSaveButton_Click(object sender, RoutedEventArgs e)
         {
-            object selectedBacup = SavesComboBox.SelectedItem;
-            if (selectedBacup != null)
+            object selectedBackup = SavesComboBox.SelectedItem;
+            if (selectedBackup != null)
             {
                 MessageBoxResult result = MessageBox.Show(
                     $"WARNING: By pressing OK, you will be Changing to an old Save of your ARK\n" +
-                    $"{selectedBacup}\n" +
+                    $"{selectedBackup}\n" +
                     $"Press OK to Change to an older server save",
                     "Warning",
                     MessageBoxButton.OKCancel,
@@ -223,10 +223,10 @@ namespace FentaTro.libs.windows
 
                     string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
 
-                    string extractoPath = Path.Combine(baseDirectory, "profiles", profilename, "ShooterGame", "Saved", "Config", "WindowsServer", "GameUserSettings.ini");
-                    if(File.Exists(extractoPath))
+                    string gameUserSettingsPath = Path.Combine(baseDirectory, "profiles", profilename, "ShooterGame", "Saved", "Config", "WindowsServer", "GameUserSettings.ini");
+                    if(File.Exists(gameUserSettingsPath))
                     {
-                        IniFile GameUserSettings = new IniFile(File.ReadAllText(extractoPath));
+                        IniFile GameUserSettings = new IniFile(File.ReadAllText(gameUserSettingsPath));
                         string MapName = GameUserSettings.GetValue("ServerSettings", "MapName");
 
                         string profileBackupDirectory = Path.Combine(baseDirectory, "backups", profilename);
