@@ -1,8 +1,0 @@
-namespace FentaTro
-{
-    using System.Windows;
-
-    public partial class MainWindow : Window
-    {
-    }
-}
