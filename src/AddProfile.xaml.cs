@@ -59,7 +59,7 @@ namespace FentaTro
         // Handling The Text Box Inputs, Setting Up and Creating New Profile!
         private void CreateNewProfileButton_Click(object sender, RoutedEventArgs e)
         {
-            string Profile01 = Profile01InputTextBox.Text;
+            string profileName = profileNameInputTextBox.Text;
 
             // File Pathing
             string finalProfilePath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "profile.ini");
@@ -74,12 +74,12 @@ namespace FentaTro
             // nothing is saved.
             if (iniFile == null)
                 return;
-            iniFile.SetValue("Profiles", key, Profile01);
+            iniFile.SetValue("Profiles", key, profileName);
             // The whole file is rewritten from iniFile, so the read in GetNextServerNumber must
             // come first or other entries would be lost.
             SaveIniFile(finalProfilePath);
 
-            MessageBox.Show("Profile : " + Profile01 + " Created!");
+            MessageBox.Show("Profile : " + profileName + " Created!");
 
             // Refreshes the main window so the new profile shows without a restart.
             if (mainWindow != null)

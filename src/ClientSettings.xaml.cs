@@ -69,7 +69,7 @@ namespace FentaTro
                 MessageCancel.Text = iniFile.GetValue("ClientSettings", "sdMessagecancel");
                 DiscordToken.Text = iniFile.GetValue("DiscordSettings", "DiscordToken");
                 yourPublicIP.Text = iniFile.GetValue("DiscordSettings", "PublicIP");
-                serverID.Text = iniFile.GetValue("DiscordSettings", "RoleID");
+                RoleID.Text = iniFile.GetValue("DiscordSettings", "RoleID");
                 CommandPrefix.Text = iniFile.GetValue("DiscordSettings", "CommandPrefix");
                 AllProfileAlias.Text = iniFile.GetValue("DiscordSettings", "AllProfileAlias");
 
@@ -145,9 +145,7 @@ namespace FentaTro
             iniFile.SetValue("ClientSettings", "sdMessageSave", MessageSave.Text);
             iniFile.SetValue("ClientSettings", "sdMessagecancel", MessageCancel.Text);
             iniFile.SetValue("DiscordSettings", "DiscordToken", DiscordToken.Text);
-            // The Role ID box is named serverID but always maps to the RoleID key; load reads the
-            // same key.
-            iniFile.SetValue("DiscordSettings", "RoleID", serverID.Text);
+            iniFile.SetValue("DiscordSettings", "RoleID", RoleID.Text);
             iniFile.SetValue("DiscordSettings", "CommandPrefix", CommandPrefix.Text);
             iniFile.SetValue("DiscordSettings", "AllProfileAlias", AllProfileAlias.Text);
             iniFile.SetValue("DiscordSettings", "PublicIP", yourPublicIP.Text); 

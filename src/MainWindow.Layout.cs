@@ -341,13 +341,13 @@ namespace FentaTro
         /// Holds the Game.ini text. It is filled and read only through the Game.ini group's Apply,
         /// Read File and Search buttons.
         /// </summary>
-        internal TextBox textBox1;
+        internal TextBox gameIniTextBox;
         internal TextBox searchGameTermTextBox;
         /// <summary>
         /// Holds the GameUserSettings.ini text. Its Apply button is added above the editor and Open
         /// File below it, so the order differs from the Game.ini group.
         /// </summary>
-        internal TextBox textBox2;
+        internal TextBox gameUserSettingsTextBox;
         internal TextBox searchTermTextBox;
         /// <summary>
         /// Kept as fields, with StopDiscordBotButton, so code can change them while the bot runs.
@@ -372,13 +372,9 @@ namespace FentaTro
         /// calls updateButtonClick, which is separate from the toolbar's Update Server handler.
         /// </summary>
         internal Button VersionUpdateButton;
-        internal Button Server_Monitor;
+        internal Button ServerMonitorButton;
         internal Button OpenIniLocation;
-        /// <summary>
-        /// Despite its name, this button is captioned Import and wired to ImportButton_Click, not
-        /// to the ini-location handler.
-        /// </summary>
-        internal Button OpenIniLocation_Copy;
+        internal Button ImportButton;
 
         /// <summary>
         /// Builds the whole window in code. Every internal control field is null until this runs,
@@ -796,7 +792,7 @@ namespace FentaTro
 
             // Game.ini editor
             var gameIni = AddGroup(content, "Game.ini");
-            textBox1 = AddEditor(gameIni);
+            gameIniTextBox = AddEditor(gameIni);
             var gameIniButtons = new WrapPanel();
             gameIni.Children.Add(gameIniButtons);
             AddButton(gameIniButtons, "Apply", ApplyGameiniButtonClick);
@@ -806,8 +802,8 @@ namespace FentaTro
 
             // GameUserSettings.ini editor
             var gusIni = AddGroup(content, "GameUserSettings.ini");
-            AddButton(gusIni, "Apply", AppyGUSSettingButtonClick);
-            textBox2 = AddEditor(gusIni);
+            AddButton(gusIni, "Apply", ApplyGUSSettingButtonClick);
+            gameUserSettingsTextBox = AddEditor(gusIni);
             AddButton(gusIni, "Open File", OpenGUSIniButtonClick);
             searchTermTextBox = AddTextBox(gusIni, "Search Term");
             AddButton(gusIni, "Search", SearchButtonClick);
@@ -836,9 +832,9 @@ namespace FentaTro
             tools.Children.Add(bottomButtons);
             VersionUpdateButton = AddButton(bottomButtons, "Update", updateButtonClick);
             AddButton(bottomButtons, "Shutdown", shutdownClick);
-            Server_Monitor = AddButton(bottomButtons, "Server Monitor", openServerMonitorClick);
+            ServerMonitorButton = AddButton(bottomButtons, "Server Monitor", openServerMonitorClick);
             OpenIniLocation = AddButton(bottomButtons, "Open Ini Location", OpenIniLocationClick);
-            OpenIniLocation_Copy = AddButton(bottomButtons, "Import", ImportButton_Click);
+            ImportButton = AddButton(bottomButtons, "Import", ImportButton_Click);
         }
 
         /// <summary>

@@ -32,7 +32,6 @@ namespace FentaTro
             {
                 // Get the profile path
                 string profilePath = txtDownloadDirectory.Text;
-                string serverProfile = profileNameTextBox.Text;
                 // Get the Game.ini path from the selected profile
                 string gameSettingsPath = Path.Combine(profilePath, "profiles", profileNameTextBox.Text, "ShooterGame", "Saved", "Config", "WindowsServer", "Game.ini");
 
@@ -188,11 +187,11 @@ namespace FentaTro
                     LimitGeneratorsNumTextBox.Text = gameIni.GetValue("/script/shootergame.shootergamemode", "LimitGeneratorsNum");
 
                     // get the bool values from the Game.ini file
-                    bool? bDisableStructurePlacementCollisionCheckBoxChecked = gameIni.GetValue("/script/shootergame.shootergamemode", "bDisableStructurePlacementCollision").ToBoolean();
+                    bool? bDisableStructurePlacementCollisionChecked = gameIni.GetValue("/script/shootergame.shootergamemode", "bDisableStructurePlacementCollision").ToBoolean();
                     // Each flag is converted through the ToBoolean extension into a nullable bool
                     // before any check box is touched. A result with no value is turned into false
                     // only at assignment time, not here.
-                    bool? bAllowPlatformSaddleMultiFloorsCheckedisChecked = gameIni.GetValue("/script/shootergame.shootergamemode", "bAllowPlatformSaddleMultiFloors").ToBoolean();
+                    bool? bAllowPlatformSaddleMultiFloorsChecked = gameIni.GetValue("/script/shootergame.shootergamemode", "bAllowPlatformSaddleMultiFloors").ToBoolean();
                     bool? bUseTameLimitForStructuresOnlyChecked = gameIni.GetValue("/script/shootergame.shootergamemode", "bUseTameLimitForStructuresOnly").ToBoolean();
                     bool? bHardLimitTurretsInRangeChecked = gameIni.GetValue("/script/shootergame.shootergamemode", "bHardLimitTurretsInRange").ToBoolean();
                     bool? bLimitTurretsInRangeChecked = gameIni.GetValue("/script/shootergame.shootergamemode", "bLimitTurretsInRange").ToBoolean();
@@ -222,7 +221,7 @@ namespace FentaTro
                     bool? bShowCreativeModeChecked = gameIni.GetValue("/script/shootergame.shootergamemode", "bShowCreativeMode").ToBoolean();
 
                     // assign
-                    bDisableStructurePlacementCollisionCheckBox.IsChecked = bDisableStructurePlacementCollisionCheckBoxChecked ?? false;
+                    bDisableStructurePlacementCollisionCheckBox.IsChecked = bDisableStructurePlacementCollisionChecked ?? false;
                     // Every flag falls back to false when the conversion yields no value. A key
                     // that is missing or cannot be read as a boolean therefore shows as unchecked,
                     // the same as an explicit false. The check boxes never end up in the
@@ -243,7 +242,7 @@ namespace FentaTro
                     bDisableDinoTamingCheckBox.IsChecked = bDisableDinoTamingChecked ?? false;
                     bDisableDinoBreedingCheckBox.IsChecked = bDisableDinoBreedingChecked ?? false;
                     bUseCorpseLocatorCheckBox.IsChecked = bUseCorpseLocatorChecked ?? false;
-                    bAllowPlatformSaddleMultiFloorsCheckBox.IsChecked = bAllowPlatformSaddleMultiFloorsCheckedisChecked ?? false;
+                    bAllowPlatformSaddleMultiFloorsCheckBox.IsChecked = bAllowPlatformSaddleMultiFloorsChecked ?? false;
                     bPvEDisableFriendlyFireCheckBox.IsChecked = bPvEDisableFriendlyFireChecked ?? false;
                     bDisableFriendlyFireCheckBox.IsChecked = bDisableFriendlyFireChecked ?? false;
                     bUseSingleplayerSettingsCheckBox.IsChecked = bUseSingleplayerSettingsChecked ?? false;
@@ -261,7 +260,7 @@ namespace FentaTro
                     MessageBox.Show("The Game.ini file does not exist.", "File Not Found", MessageBoxButton.OK, MessageBoxImage.Warning);
                     // Writes the same condition to the console so it shows up alongside the error
                     // line from the catch block.
-                    Console.WriteLine("The Game.ini file does not exist", "file not found");
+                    Console.WriteLine("The Game.ini file does not exist");
                 }
             }
             catch (Exception ex)

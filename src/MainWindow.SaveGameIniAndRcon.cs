@@ -37,11 +37,11 @@ namespace FentaTro
             // Both text boxes are used as typed. An empty profile name makes Path.Combine skip
             // that segment, so the path then points straight under "profiles".
             string userRootDirectory = txtDownloadDirectory.Text;
-            string felseachProfileName = profileNameTextBox.Text;
+            string profileName = profileNameTextBox.Text;
 
             // For example, root D:\Servers and profile Main give
             // D:\Servers\profiles\Main\ShooterGame\Saved\Config\WindowsServer\Game.ini.
-            string gameSettingsPath = Path.Combine(userRootDirectory, "profiles", felseachProfileName, "ShooterGame", "Saved", "Config", "WindowsServer", "Game.ini"); 
+            string gameSettingsPath = Path.Combine(userRootDirectory, "profiles", profileName, "ShooterGame", "Saved", "Config", "WindowsServer", "Game.ini"); 
             IniFile iniFile = new IniFile(File.ReadAllText(gameSettingsPath));
             // Every key below goes under this one section name except XPMultiplier, so a renamed
             // section has to be changed here only.

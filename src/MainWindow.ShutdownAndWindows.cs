@@ -54,7 +54,7 @@ namespace FentaTro
             }
             string rconAdminPassword = adminpassTextBox.Text;
             // The download directory box is passed on as the path used by ExecuteRconCommandAsync.
-            string mcrconPath = txtDownloadDirectory.Text;
+            string userRootDirectory = txtDownloadDirectory.Text;
 
             // Check if profilePath exists before reading its content
             if (File.Exists(profilePath))
@@ -79,13 +79,13 @@ namespace FentaTro
                 // Execute the command and handle the response
                 try
                 {
-                    await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessageCommand);
+                    await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessageCommand);
 
                     // Check if the cancellation was requested before proceeding
                     if (isCancellationRequested)
                     {
                         // If cancellation requested, execute sdMessagecancelCommand and reset the flag
-                        await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
+                        await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
                         // The flag is cleared after the cancel message is sent so the next
                         // shutdown run does not abort straight away.
                         isCancellationRequested = false;
@@ -101,52 +101,52 @@ namespace FentaTro
                         if (isCancellationRequested)
                         {
                             // If cancellation requested during the delay, execute sdMessagecancelCommand and reset the flag
-                            await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
+                            await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
                             isCancellationRequested = false;
                             return; // Exit the loop if cancellation is requested during the delay
                         }
                         await Task.Delay(TimeSpan.FromSeconds(1)); // Check for cancellation every second
                     }
-                    await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessage01Command);
+                    await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessage01Command);
                     Task delayTaskCommand2 = DelayAndCheckAsyncFive();
                     while (!delayTaskCommand2.IsCompleted)
                     {
                         if (isCancellationRequested)
                         {
                             // If cancellation requested during the delay, execute sdMessagecancelCommand and reset the flag
-                            await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
+                            await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
                             isCancellationRequested = false;
                             return; // Exit the loop if cancellation is requested during the delay
                         }
                         await Task.Delay(TimeSpan.FromSeconds(1)); // Check for cancellation every second
                     }
-                    await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessage02Command);
+                    await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessage02Command);
                     Task delayTaskCommand3 = DelayAndCheckAsyncFour();
                     while (!delayTaskCommand3.IsCompleted)
                     {
                         if (isCancellationRequested)
                         {
                             // If cancellation requested during the delay, execute sdMessagecancelCommand and reset the flag
-                            await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
+                            await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
                             isCancellationRequested = false;
                             return; // Exit the loop if cancellation is requested during the delay
                         }
                         await Task.Delay(TimeSpan.FromSeconds(1)); // Check for cancellation every second
                     }
-                    await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessage03Command);
+                    await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessage03Command);
                     Task delayTaskCommand4 = DelayAndCheckAsyncOne();
                     while (!delayTaskCommand4.IsCompleted)
                     {
                         if (isCancellationRequested)
                         {
                             // If cancellation requested during the delay, execute sdMessagecancelCommand and reset the flag
-                            await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
+                            await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
                             isCancellationRequested = false;
                             return; // Exit the loop if cancellation is requested during the delay
                         }
                         await Task.Delay(TimeSpan.FromSeconds(1)); // Check for cancellation every second
                     }
-                    await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessageSaveCommand);
+                    await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessageSaveCommand);
                     // Unlike the warning waits, this ten-second pause is not polled, so a cancel
                     // pressed during it is only acted on once it ends.
                     await Task.Delay(TimeSpan.FromSeconds(10));
@@ -154,22 +154,22 @@ namespace FentaTro
                     if (isCancellationRequested)
                     {
                         // If cancellation requested, execute sdMessagecancelCommand and reset the flag
-                        await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
+                        await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
                         isCancellationRequested = false;
                         return;
                     }
                     // Cancellation is still checked after saveworld so the server can be left
                     // running with its world saved; once DoExit is sent there is no later check.
-                    await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, commandSaveWorld);
+                    await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, commandSaveWorld);
                     // Check if the cancellation was requested before proceeding
                     if (isCancellationRequested)
                     {
                         // If cancellation requested, execute sdMessagecancelCommand and reset the flag
-                        await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
+                        await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, sdMessagecancelCommand);
                         isCancellationRequested = false;
                         return;
                     }
-                    await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, quitCommand);
+                    await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, quitCommand);
 
                 }
                 catch (Exception exp)
@@ -221,10 +221,10 @@ namespace FentaTro
                 return;
             }
             string rconAdminPassword = adminpassTextBox.Text;
-            string mcrconPath = txtDownloadDirectory.Text;
+            string userRootDirectory = txtDownloadDirectory.Text;
 
             // Nothing happens, and no message is shown, when the password or path box is empty.
-            if (!string.IsNullOrEmpty(rconIp) && !string.IsNullOrEmpty(rconAdminPassword) && !string.IsNullOrEmpty(mcrconPath))
+            if (!string.IsNullOrEmpty(rconIp) && !string.IsNullOrEmpty(rconAdminPassword) && !string.IsNullOrEmpty(userRootDirectory))
             {
                 string stopCommand = $"servercommand rconIp:{rconIp} rconPort:{rconPort} rconAdminPassword:{rconAdminPassword} DoExit";
                 if (rconIsEnabled)
@@ -232,7 +232,7 @@ namespace FentaTro
                     // Execute the command and handle the response
                     try
                     {
-                        string commandResponse = await ExecuteRconCommandAsync(mcrconPath, rconIp, rconPort, rconAdminPassword, stopCommand);
+                        string commandResponse = await ExecuteRconCommandAsync(userRootDirectory, rconIp, rconPort, rconAdminPassword, stopCommand);
 
                         // Update the output control with the stop command and its response
                         serverStatusBox.Text = $"Stop button clicked. Command: {stopCommand}\nResponse: {commandResponse}";

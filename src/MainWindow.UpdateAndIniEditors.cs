@@ -114,23 +114,22 @@ namespace FentaTro
 
         private void ApplyGameiniButtonClick(object sender, RoutedEventArgs e)
         {
-            string modifiedContent01 = textBox1.Text;
-            SaveChangesToGameIni(modifiedContent01);
+            string modifiedContent = gameIniTextBox.Text;
+            SaveChangesToGameIni(modifiedContent);
             // Reloading after the save shows what actually ended up on disk; if the write failed,
             // the edits in the box are replaced by the old file contents.
             LoadGameContent();
         }
 
-        private void SaveChangesToGameIni(string modifiedContent01)
+        private void SaveChangesToGameIni(string modifiedContent)
         {
             try
             {
                 string rootDirectory = txtDownloadDirectory.Text;
-                string profileName = profileNameTextBox.Text;
                 string serverProfileName = profileNameTextBox.Text;
                 // The whole text box content overwrites Game.ini; nothing is merged with the
                 // existing file.
-                File.WriteAllText(System.IO.Path.Combine(rootDirectory, "profiles", serverProfileName, "ShooterGame", "Saved", "Config", "WindowsServer", "Game.ini"), modifiedContent01);
+                File.WriteAllText(System.IO.Path.Combine(rootDirectory, "profiles", serverProfileName, "ShooterGame", "Saved", "Config", "WindowsServer", "Game.ini"), modifiedContent);
                 MessageBox.Show("Changes saved successfully.");
                 Console.WriteLine("Changes saved successfully.");
             }
@@ -140,9 +139,9 @@ namespace FentaTro
                 Console.WriteLine("An error occurred while saving changes: " + ex.Message);
             }
         }
-        private void AppyGUSSettingButtonClick(object sender, RoutedEventArgs e)
+        private void ApplyGUSSettingButtonClick(object sender, RoutedEventArgs e)
         {
-            string modifiedContent = textBox2.Text;
+            string modifiedContent = gameUserSettingsTextBox.Text;
             SaveChangesToGUSIni(modifiedContent);
             LoadAllGUSContent();
         }
@@ -181,8 +180,8 @@ namespace FentaTro
 
                 if (File.Exists(gameUserSettingsPath))
                 {
-                    // Clear existing content in the textBox2
-                    textBox2.Clear();
+                    // Clear existing content in the gameUserSettingsTextBox
+                    gameUserSettingsTextBox.Clear();
                     // The box is filled line by line, so every line, including the last one, ends
                     // with Environment.NewLine even when the file had no trailing newline.
                     using (StreamReader reader = new StreamReader(gameUserSettingsPath))
@@ -190,11 +189,9 @@ namespace FentaTro
                         string line;
                         while ((line = await reader.ReadLineAsync()) != null)
                         {
-                            textBox2.AppendText(line + Environment.NewLine);
+                            gameUserSettingsTextBox.AppendText(line + Environment.NewLine);
                         }
                     }
-
-                    string searchTerm = searchTermTextBox.Text.Trim();
                 }
                 else
                 {
@@ -212,7 +209,7 @@ namespace FentaTro
         private void SearchButtonClick(object sender, RoutedEventArgs e)
         {
             string searchTerm = searchTermTextBox.Text.Trim();
-            SearchAndHighlight(textBox2, searchTerm);
+            SearchAndHighlight(gameUserSettingsTextBox, searchTerm);
         }
 
         private void SearchAndHighlight(TextBox textBox, string searchTerm)
@@ -273,17 +270,16 @@ namespace FentaTro
 
                 if (File.Exists(gameSettingsPath))
                 {
-                    // Clear existing content in the textBox1
-                    textBox1.Clear();
+                    // Clear existing content in the gameIniTextBox
+                    gameIniTextBox.Clear();
                     using (StreamReader reader = new StreamReader(gameSettingsPath))
                     {
                         string line;
                         while ((line = await reader.ReadLineAsync()) != null)
                         {
-                            textBox1.AppendText(line + Environment.NewLine);
+                            gameIniTextBox.AppendText(line + Environment.NewLine);
                         }
                     }
-                    string searchTerm = searchGameTermTextBox.Text.Trim();
                 }
                 else
                 {
@@ -300,7 +296,7 @@ namespace FentaTro
         private void SearchButtonGameClick(object sender, RoutedEventArgs e)
         {
             string searchTerm = searchGameTermTextBox.Text.Trim();
-            SearchAndHighlightGame(textBox1, searchTerm);
+            SearchAndHighlightGame(gameIniTextBox, searchTerm);
         }
 
         private void SearchAndHighlightGame(TextBox textBox, string searchTerm)
@@ -346,15 +342,10 @@ namespace FentaTro
 
             try
             {
-                string rootDirectory = txtDownloadDirectory.Text;
-                string profileName = profileNameTextBox.Text;
-                string gameUserSettingsPath = System.IO.Path.Combine(rootDirectory, "profiles", profileName, "ShooterGame", "Saved", "Config", "WindowsServer", "GameUserSettings.ini");
                 // The saves run in order and share one catch; if one throws, the ones after it are
                 // skipped.
                 SaveSettingsToGameUserSettings();
-                string gameSettingsPath = System.IO.Path.Combine(rootDirectory, "profiles", profileName, "ShooterGame", "Saved", "Config", "WindowsServer", "Game.ini");
                 saveSettingsToGameSettings();
-                string serverProfileIniPath = System.IO.Path.Combine(rootDirectory, "profiles", profileName, "ShooterGame", "serverProfile.ini");
                 SaveServerProfileSettings();
                 SaveSettingsToProfile();
 
@@ -369,13 +360,8 @@ namespace FentaTro
         {
             try
             {
-                string rootDirectory = txtDownloadDirectory.Text;
-                string profileName = profileNameTextBox.Text;
-                string gameUserSettingsPath = System.IO.Path.Combine(rootDirectory, "profiles", profileName, "ShooterGame", "Saved", "Config", "WindowsServer", "GameUserSettings.ini");
                 SaveSettingsToGameUserSettings();
-                string gameSettingsPath = System.IO.Path.Combine(rootDirectory, "profiles", profileName, "ShooterGame", "Saved", "Config", "WindowsServer", "Game.ini");
                 saveSettingsToGameSettings();
-                string serverProfileIniPath = System.IO.Path.Combine(rootDirectory, "profiles", profileName, "ShooterGame", "serverProfile.ini");
                 SaveServerProfileSettings();
                 SaveSettingsToProfile();
 
