@@ -356,7 +356,7 @@ namespace FentaTro
                     // The warning box is modal and blocks until the user dismisses it. The console
                     // line after it runs only once the box is closed.
                     MessageBox.Show("The GameUserSettings.ini file does not exist.", "File Not Found", MessageBoxButton.OK, MessageBoxImage.Warning);
-                    Console.WriteLine("The GameUserSettings.ini file does not exist", "file not found");
+                    Console.WriteLine("The GameUserSettings.ini file does not exist");
                 }
             }
             catch (Exception ex)

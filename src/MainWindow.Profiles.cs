@@ -412,13 +412,10 @@ namespace FentaTro
                     enableBattleEyeCheckBox.IsChecked = statsFile.GetValue("ClientSettings", "BattlEye").ToBoolean();
                     AutoStartServerCheckBox.IsChecked = statsFile.GetValue("ClientSettings", "AutoStartServer").ToBoolean();
                     txtDownloadDirectory.Text = statsFile.GetValue("ProfileSettings", "rootDir");
-                    string version = statsFile.GetValue("ProfileSettings", "version");
-                    currentVersionTextBox.Text = version;
+                    currentVersionTextBox.Text = statsFile.GetValue("ProfileSettings", "version");
                 } else {
                     MessageBox.Show("The profile.ini file does not exist.", "File Not Found", MessageBoxButton.OK, MessageBoxImage.Warning);
-                    // The second argument is treated as a format argument with no placeholder, so
-                    // "file not found!" is never printed.
-                    Console.WriteLine("The profile.ini file does not exist.", "file not found!");
+                    Console.WriteLine("The profile.ini file does not exist.");
                 }
             }
             catch (Exception ex) {

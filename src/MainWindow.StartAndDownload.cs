@@ -53,7 +53,6 @@ namespace FentaTro
                 // Specify the paths to the server exec and GameUserSettings
                 var filePath = Path.Combine(directory, "profiles", profileName, "ShooterGame", "Binaries", "Win64", "ArkAscendedServer.exe");
                 var GameUserSettingsFilePath = Path.Combine(directory, "profiles", profileName, "ShooterGame", "Saved", "Config", "WindowsServer", "GameUserSettings.ini");
-                var iniFilePAth = Path.Combine(directory, "profile.ini");
                 var serverProfilePath = Path.Combine(directory, "profiles", profileName, "ShooterGame", "serverProfile.ini");
 
                 //Check if the file exists
@@ -63,9 +62,7 @@ namespace FentaTro
                     {
                         IniFile serverProfile = new IniFile(serverProfilePath);
 
-                        var CustomCommandArgsInstalled = serverProfile.GetValue("CustomCommandArgs", "CommandLineArgs").ToBoolean();
-
-                        if ((bool)UseCustomCommandArgsCheckBox.IsChecked)
+                        if (UseCustomCommandArgsCheckBox.IsChecked == true)
                         {
                             Console.WriteLine("Custom Command Line Active... Starting Server With Custom Arguments");
 
@@ -224,7 +221,6 @@ namespace FentaTro
                 // Specify the paths to the server exec and GameUserSettings
                 var filePath = Path.Combine(directory, "profiles", profileName, "ShooterGame", "Binaries", "Win64", "ArkAscendedServer.exe");
                 var GameUserSettingsFilePath = Path.Combine(directory, "profiles", profileName, "ShooterGame", "Saved", "Config", "WindowsServer", "GameUserSettings.ini");
-                var iniFilePAth = Path.Combine(directory, "profile.ini");
                 var serverProfilePath = Path.Combine(directory, "profiles", profileName, "ShooterGame", "serverProfile.ini");
 
                 if (File.Exists(GameUserSettingsFilePath))
@@ -253,7 +249,7 @@ namespace FentaTro
                 if (File.Exists(filePath))
                 {
 
-                    if ((bool)UseCustomCommandArgsCheckBox.IsChecked)
+                    if (UseCustomCommandArgsCheckBox.IsChecked == true)
                     {
                         Console.WriteLine("Server using Custom Command Arguments... Launching with custom Params");
 
@@ -404,7 +400,6 @@ namespace FentaTro
             // Read the entire content of the existing serverProfile.ini file
             var directory = AppDomain.CurrentDomain.BaseDirectory;
             var serverProfilePath = Path.Combine(directory, "profiles", profileName, "ShooterGame", "serverProfile.ini");
-            string str = String.Format("{0}", processID);
 
             if (File.Exists(serverProfilePath))
             {
@@ -416,7 +411,7 @@ namespace FentaTro
                 ini.SetValue("CustomCommandArgs", "isCommandLineActive", (UseCustomCommandArgsCheckBox.IsChecked == true).ToString().ToLower());
 
                 // Update the value for processID while preserving other configurations
-                ini.SetValue("ApplicationPID", "processID", str);
+                ini.SetValue("ApplicationPID", "processID", processID.ToString());
 
                 // Write the updated content back to the serverProfile.ini file
                 File.WriteAllText(serverProfilePath, ini.ToString());
@@ -463,20 +458,20 @@ namespace FentaTro
 
             var downloadPath = Path.Combine(txtDownloadDirectory.Text, "steamcmd.zip");
 
-            var MCRcondownloadPath = Path.Combine(txtDownloadDirectory.Text, "mcrcon-0.7.2-windows-x86-64.zip");
+            var mcrconDownloadPath = Path.Combine(txtDownloadDirectory.Text, "mcrcon-0.7.2-windows-x86-64.zip");
             try
             {
 
                 await DownloadFileAsync(DownloadUrl, downloadPath);
 
-                await DownloadFileAsync(mcRconDL, MCRcondownloadPath);
+                await DownloadFileAsync(mcRconDL, mcrconDownloadPath);
 
                 Console.WriteLine("Files Downloaded Successfully!");
                 System.Windows.MessageBox.Show("Files Downloaded Successfully!");
 
 
                 var extractPath = Path.Combine(txtDownloadDirectory.Text, "steamcmd");
-                var MCRcondownloadsPath = Path.Combine(txtDownloadDirectory.Text, "mcRconDL");
+                var mcrconExtractPath = Path.Combine(txtDownloadDirectory.Text, "mcRconDL");
 
                 if (!Directory.Exists(extractPath))
                 {
@@ -495,10 +490,10 @@ namespace FentaTro
                 }
 
 
-                if (!Directory.Exists(MCRcondownloadsPath))
+                if (!Directory.Exists(mcrconExtractPath))
                 {
-                    ZipFile.ExtractToDirectory(MCRcondownloadPath, MCRcondownloadsPath);
-                    File.Delete(MCRcondownloadPath);
+                    ZipFile.ExtractToDirectory(mcrconDownloadPath, mcrconExtractPath);
+                    File.Delete(mcrconDownloadPath);
 
                     MessageBox.Show("Mcrcon Extracted and Deleted Successfully! \n Steam CMD Will now Install...");
                     Console.WriteLine("Mcrcon Extracted and Deleted Successfully! \n Steam CMD Will now Install...");
@@ -510,7 +505,7 @@ namespace FentaTro
                     MessageBox.Show("Mcrcon Directory Already Exists. Skipping Extraction. \n Steam CMD Will now Install...");
                     Console.WriteLine("Mcrcon Directory Already Exists. Skipping Extraction. \n Steam CMD Will now Install...");
 
-                    File.Delete(MCRcondownloadPath);
+                    File.Delete(mcrconDownloadPath);
                     InstallButtonClick();
 
                 }

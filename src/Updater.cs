@@ -49,12 +49,9 @@ namespace FentaTro
                     // The whole file is read into memory and parsed with the nested IniFile class.
                     IniFile ini = new IniFile(File.ReadAllText(profileFilePath));
 
-                    string rootDir = ini.GetValue("ProfileSettings", "rootDir");
                     // GetValue returns null when the section or key is absent, which leaves the
                     // text block empty.
-                    string version = ini.GetValue("ProfileSettings", "version");
-
-                    currentClientVersionTextBox.Text = version;
+                    currentClientVersionTextBox.Text = ini.GetValue("ProfileSettings", "version");
                 }
             }
             catch (Exception ex)

@@ -57,8 +57,6 @@ namespace FentaTro.Tools
 
             bool autoRestart = iniFile.GetValue("AUTORESTART", "isAutoEnabled").ToBoolean();
             bool autoUpdate = iniFile.GetValue("AUTORESTART", "autoUpdateEnabled").ToBoolean();
-            // Reads the same key as useTime; only useTime is passed to the countdown.
-            int restartTime = int.Parse(iniFile.GetValue("AUTORESTART", "TimeToRestart")); // Specify the time in minutes
 
 
             // The weekday flags are loaded before this check, so they are set even when

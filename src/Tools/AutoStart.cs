@@ -29,8 +29,8 @@ namespace FentaTro.Tools
             // Create an IniFile instance to work with the existing content
             IniFile iniFile = new IniFile(existingContent);
 
-            bool? autoStart = iniFile.GetValue("ClientSettings", "AutoStartServer").ToBoolean();
-            if (autoStart == true)
+            bool autoStart = iniFile.GetValue("ClientSettings", "AutoStartServer").ToBoolean();
+            if (autoStart)
             {
                 Console.WriteLine("Starting Server...");
                 mainWindow.StartServer();
